@@ -1,0 +1,10 @@
+public enum EntityType
+{
+    Triangle,
+    Circle,
+    Rectangle,
+    Cannon,
+    Projectile,
+    PerimeterCannon,
+    Rebound
+}

@@ -1,0 +1,4 @@
+public interface FileReader
+{
+    string ReadFile(string filename);
+}

@@ -1,0 +1,16 @@
+public enum GameState
+{
+    Title,
+    InGame,
+    LevelSuccessful,
+    LevelFailed,
+    LevelSelection,
+    SkinSelection
+}
+
+public enum LevelMode
+{
+    New,
+    Revive,
+    Retry
+}

@@ -1,0 +1,4 @@
+public interface IPsdkCrossDevicePersistencyInternal
+{
+    void OnSignedInToGooglePlayServices();
+}

@@ -1,0 +1,93 @@
+using Rewind;
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+public class InputManager : MonoBehaviour
+{
+	const float DRAG_THRESHOLD_INCHES = 1.5f;
+	static InputManager smInstance;
+
+
+	bool mIsClick = false;
+	bool mIsTouchBegin = false;
+	bool mIsTouchEnd = false;
+	bool mIsTouch = false;
+	Vector3 mTouchBeginPosition;
+
+
+	public static InputManager Instance
+	{
+		get { return smInstance; }
+	}
+
+	public bool IsClick()
+	{
+		return mIsClick;
+	}
+
+	public bool IsTouchBegin()
+	{
+		return mIsTouchBegin;
+	}
+
+	public bool IsTouchEnd()
+	{
+		return mIsTouchEnd;
+	}
+
+	public bool IsTouch()
+	{
+		return mIsTouch;
+	}
+
+	void Awake()
+	{
+		smInstance = this;
+	}
+
+	void Update()
+	{
+		// Begin, end and click flags last one frame only. mIsTouch persists until the touch ends.
+		mIsTouchBegin = false;
+		mIsTouchEnd = false;
+		mIsClick = false;
+
+		if (IsInputBegin())
+		{
+			mTouchBeginPosition = Input.mousePosition;
+			mIsTouchBegin = true;
+			mIsTouch = true;
+		}
+
+		// An end only counts if a begin was accepted, so touches that started over UI never
+		// produce a click.
+		if (IsInputEnd() && mIsTouch)
+		{
+			mIsTouchEnd = true;
+			mIsTouch = false;
+
+			float touchMagnitude = (Input.mousePosition - mTouchBeginPosition).sqrMagnitude;
+
+			// The squared movement is compared against threshold² × dpi, which mixes pixels
+			// squared with pixels. For example, at 400 dpi the limit is 900 px², which is about 30
+			// px of travel.
+			if (touchMagnitude <= DRAG_THRESHOLD_INCHES * DRAG_THRESHOLD_INCHES * Screen.dpi)
+			{
+				mIsClick = true;
+			}
+		}
+	}
+
+	bool IsInputBegin()
+	{
+		//calculate is input was beggining click or touch
+		bool inputBeggining = Input.touchCount > 0 && Input.GetTouch(0).phase == TouchPhase.Began &&
+								!EventSystem.current.IsPointerOverGameObject(Input.GetTouch(0).fingerId);
+		return inputBeggining;
+	}
+
+	bool IsInputEnd()
+	{
+		return Input.touchCount > 0 && Input.GetTouch(0).phase == TouchPhase.Ended;
+	}
+}

@@ -1,0 +1,5 @@
+public enum MissionEntryType
+{
+    GAMEPLAY,
+    LEVELSELECTION
+}

@@ -1,0 +1,5 @@
+public enum MissionEntryTypeState
+{
+    NONE,
+    AUTOCONTINUE
+}

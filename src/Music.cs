@@ -1,0 +1,6 @@
+public enum Music
+{
+    Slow,
+    Standard,
+    Fast
+}

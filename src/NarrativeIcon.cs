@@ -1,0 +1,6 @@
+public enum NarrativeIcon
+{
+    Next,
+    Retry,
+    None
+}

@@ -1,0 +1,12 @@
+public enum Popup 
+{
+    Menu,
+    Tutorial,
+    Revive,
+    RateUs,
+    Credits,
+    RestoreSuccessful,
+    NoInternet,
+    SkinUnlocked,
+    LockedSkinInfo
+}

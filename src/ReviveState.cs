@@ -1,0 +1,7 @@
+public enum ReviveState
+{
+    NotOffered,
+    AlreadyUsed,
+    RvNotAvailable,
+    Offered
+}
