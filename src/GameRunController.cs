@@ -140,9 +140,9 @@ public class GameRunController : MonoBehaviour {
         PopupManager.Instance.OnAllPopupsClosed += OnAllPopupsClosed;
     }
 
-    private IEnumerator WaitForUserInputAndStartGame() {
+    public IEnumerator WaitForUserInputAndStartGame(LevelMode levelMode = LevelMode.New) {
         yield return StartCoroutine(WaitForUserInput());
-        StartLevel(ProfileState.CurrentLevel, LevelMode.New);
+        StartLevel(ProfileState.CurrentLevel, levelMode);
     }
 
     private void InitializeLevel(int levelIndex, float playerPosition) {

@@ -68,10 +68,10 @@ public class InputManager : MonoBehaviour
 
 			float touchMagnitude = (Input.mousePosition - mTouchBeginPosition).sqrMagnitude;
 
-			// The squared movement is compared against threshold² × dpi, which mixes pixels
-			// squared with pixels. For example, at 400 dpi the limit is 900 px², which is about 30
-			// px of travel.
-			if (touchMagnitude <= DRAG_THRESHOLD_INCHES * DRAG_THRESHOLD_INCHES * Screen.dpi)
+			// The squared movement is compared against the squared threshold in pixels. For
+			// example, at 400 dpi the limit is 600 px of travel, 360000 px².
+			float thresholdPixels = DRAG_THRESHOLD_INCHES * Screen.dpi;
+			if (touchMagnitude <= thresholdPixels * thresholdPixels)
 			{
 				mIsClick = true;
 			}

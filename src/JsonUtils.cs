@@ -23,7 +23,7 @@ public static class JsonUtils
 
 				// The type check is exact, so subclasses of Dictionary are stringified instead of
 				// being nested.
-				if (enumerator.Current.Value.GetType() == typeof(Dictionary<string, object>))
+				if (enumerator.Current.Value != null && enumerator.Current.Value.GetType() == typeof(Dictionary<string, object>))
 				{
 					sb.Append(ToJsonString(enumerator.Current.Value as Dictionary<string, object>) );
 				}

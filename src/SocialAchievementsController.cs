@@ -31,6 +31,7 @@ public class SocialAchievementsController : MonoBehaviour {
 
 	public void Init(Scene scene) {
         scene.GetObject<LevelProgress>().OnComplete += OnLevelComplete;
+        SocialAchievementsService.Instance.OnLoggedIn += OnLoggedIn;
         // Replays the best level on start so achievements earned before this controller existed
         // are still granted.
         OnLevelComplete(ProfileState.BestLevel);

@@ -38,6 +38,23 @@ namespace Normerix {
         public Jump jump;
     }
 
+    /// <summary>
+    /// One obstacle of a level file. Ranges are [min, max] pairs that LevelBuilder rolls between;
+    /// position is in degrees ahead of the player.
+    /// </summary>
+    [Serializable]
+    public class GameElement {
+        public string item;
+        public float[] position = new float[2];
+        public Scale scale = new Scale();
+        public float[] movementSpeed = new float[2];
+        public float[] lifespan = new float[2];
+        public Indicator indicator = new Indicator();
+        public Reappearance reappearance = new Reappearance();
+        public Jump jump = new Jump();
+        public Projectile projectile = new Projectile();
+    }
+
     [Serializable]
     public class GameElements {
         public GameElement[] elements;
