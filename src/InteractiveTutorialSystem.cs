@@ -1,12 +1,136 @@
+using Rewind;
 using UnityEngine;
+using State = InteractiveTutorialComponent.State;
 
+/// <summary>
+/// Walks level 1's tutorial states in order: freezes before the triangle (obstacle 1) until a tap,
+/// then before the cart (obstacle 2) until a hold; a release before the top freezes the jump uncut
+/// and asks again. An obstacle is gone once 15° behind the runner (or not there); then a released
+/// touch and a last tap finish. Input passes from each freeze until the runner is past the obstacle.
+/// </summary>
 public class InteractiveTutorialSystem : Processor {
+    private const float FREEZE_DISTANCE = 20.0f * Mathf.Deg2Rad;
+    private const float LARGE_FREEZE_DISTANCE = 34.0f * Mathf.Deg2Rad;
+    private const float PASSED_DISTANCE = 15.0f * Mathf.Deg2Rad;
+
+    private readonly ComponentManager<InteractiveTutorialComponent>.Index mIndex = new ComponentManager<InteractiveTutorialComponent>.Index(0);
     private Scene mScene;
+    private InteractiveTutorialComponent mTutorial;
+    private PositionComponent mPositions;
+    private InteractionPointNotifier mNotifier;
+    private float mRunnerAngle;
 
     public InteractiveTutorialSystem(Scene scene) {
         mScene = scene;
+        mTutorial = scene.GetComponent<InteractiveTutorialComponent>();
+        mPositions = scene.GetComponent<PositionComponent>();
+        mNotifier = scene.GetObject<InteractionPointNotifier>();
     }
 
     public override void RunFrame() {
+        if (mTutorial.GetComponentCount().Id == 0) {
+            return;
+        }
+        var runner = mScene.GetComponent<PlayerComponent>().GetOwner(new ComponentManager<PlayerComponent>.Index(0));
+        mRunnerAngle = mPositions.mPositions[mPositions.GetComponentIndex(runner).Id].x;
+        var physics = mScene.GetComponent<PhysicsComponent>();
+        var physicsId = physics.GetComponentIndex(runner).Id;
+        var jump = mScene.GetComponent<JumpComponent>();
+        var jumpId = jump.GetComponentIndex(runner).Id;
+        var input = InputManager.Instance;
+        if (mTutorial.mInputActive[mIndex.Id] && Ahead(mTutorial.mInputDeactivationPosition[mIndex.Id]) < 0.0f) {
+            // A press still pending when the span ends is dropped.
+            mTutorial.mInputActive[mIndex.Id] = false;
+            jump.mJumpInfos[jumpId] &= ~JumpInfo.IsRequested;
+        }
+
+        switch (mTutorial.mStates[mIndex.Id]) {
+            case State.WaitAndShowTapMessage:
+                Go(Distance(1) < FREEZE_DISTANCE, State.FreezeBeforeObstacle, "Tap to jump!");
+                break;
+            case State.FreezeBeforeObstacle:
+                Freeze(1, State.WaitForTap);
+                break;
+            case State.WaitForTap:
+                Resume(State.WaitForObstacleToDisappear);
+                break;
+            case State.WaitForObstacleToDisappear:
+                Go(IsGone(1), State.FreezeBeforeLargeObstacle);
+                break;
+            case State.FreezeBeforeLargeObstacle:
+                if (physics.mIsGrounded[physicsId] && Distance(2) < LARGE_FREEZE_DISTANCE) {
+                    Freeze(2, State.WaitAndShowLongTapMessage);
+                }
+                break;
+            case State.WaitAndShowLongTapMessage:
+                Go(true, State.WaitForLongTap, "Hold to jump higher!");
+                break;
+            case State.WaitForLongTap:
+            case State.InterruptedHighJump:
+                Resume(State.WaitForHighJumpCompletion);
+                break;
+            case State.WaitForHighJumpCompletion:
+                if (!physics.mIsGrounded[physicsId] && physics.mVerticalVelocities[physicsId] <= 0.0f) {
+                    Go(true, State.WaitForLargeObstacleToDisappear);
+                } else if (Go(!input.IsTouch(), State.InterruptedHighJump, "Hold longer to jump higher!")) {
+                    // Keeps this frame's jump from being cut, so the next hold goes on with it.
+                    jump.mJumpInfos[jumpId] |= JumpInfo.WasRequested;
+                    mNotifier.NotifyInteractionPointReached();
+                }
+                break;
+            case State.WaitForLargeObstacleToDisappear:
+                Go(IsGone(2), State.WaitForTouchRelease);
+                break;
+            case State.WaitForTouchRelease:
+                Go(!input.IsTouch(), State.WaitForTapAfterObstacleDisappearance, "Well done! Tap to go on.");
+                break;
+            case State.WaitForTapAfterObstacleDisappearance:
+                Go(input.IsTouchBegin(), State.Finished, string.Empty);
+                break;
+        }
+    }
+
+    // Moves on if the condition holds, showing the text if there is one.
+    private bool Go(bool condition, State next, string text = null) {
+        if (condition) {
+            mTutorial.SetState(mIndex, next);
+            if (text != null) {
+                mScene.GetObject<Narrative>().SetContents(NarrativeIcon.None, text);
+            }
+        }
+        return condition;
+    }
+
+    private void Freeze(int obstacle, State next) {
+        mTutorial.ActivateInput(mIndex, mRunnerAngle + Distance(obstacle) + PASSED_DISTANCE);
+        Go(true, next);
+        mNotifier.NotifyInteractionPointReached();
+    }
+
+    private void Resume(State next) {
+        if (Go(InputManager.Instance.IsTouchBegin(), next, string.Empty)) {
+            mNotifier.NotifyUserInteractionCompleted();
+        }
+    }
+
+    // Gone: 15° behind the runner, or not there (NaN fails every comparison).
+    private bool IsGone(int obstacle) {
+        return !(Distance(obstacle) >= -PASSED_DISTANCE);
+    }
+
+    // The signed angle from the runner, in [-π, π), positive ahead; NaN stays NaN.
+    private float Ahead(float angle) {
+        return Math.Wrap(angle - mRunnerAngle + Mathf.PI, 2.0f * Mathf.PI) - Mathf.PI;
+    }
+
+    // How far ahead the obstacle with this IndexComponent value is, or NaN while there is none.
+    private float Distance(int obstacle) {
+        var indices = mScene.GetComponent<IndexComponent>();
+        for (var i = new ComponentManager<IndexComponent>.Index(0); i < indices.GetComponentCount(); ++i) {
+            if (indices.mIndices[i.Id] == obstacle) {
+                return Ahead(mPositions.mPositions[mPositions.GetComponentIndex(indices.GetOwner(i)).Id].x);
+            }
+        }
+        return float.NaN;
     }
 }

@@ -25,6 +25,7 @@ public class RevivePopup : MonoBehaviour
 
     public void OnHardwareBackButtonClicked()
     {
+        PopupManager.Instance.ClosePopup();
         NotifyReviveResult(ReviveResult.Stop);
     }
     

@@ -2,18 +2,14 @@
 // presses, drags and GUI clicks of frames of 1/60 s, and runs those frames.
 using System;
 using System.Globalization;
-using System.Reflection;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
 
 public static class Commands {
-    public const float FRAME_TIME = 1.0f / 60.0f;
-
-    private static readonly Vector2 TOUCH_POSITION = new Vector2(540, 960);
-
     public static void Wait(int frames) {
         for (int i = 0; i < frames; ++i) {
-            Engine.Step(FRAME_TIME);
+            Engine.Step(1.0f / 60.0f);
         }
     }
 
@@ -21,29 +17,24 @@ public static class Commands {
         Hold(1);
     }
 
-    /// <summary>
-    /// A touch that begins, stays for frames - 1 more frames and ends in the frame after.
-    /// </summary>
+    // A touch that begins, stays for frames - 1 more frames and ends in the frame after.
     public static void Hold(int frames) {
-        Touch(TouchPhase.Began);
-        for (int i = 1; i < frames; ++i) {
-            Touch(TouchPhase.Stationary);
+        for (int i = 0; i <= frames; ++i) {
+            var phase = i == 0 ? TouchPhase.Began : i < frames ? TouchPhase.Stationary : TouchPhase.Ended;
+            Input.SetTouches(new Touch { phase = phase, position = new Vector2(540, 960) });
+            Wait(1);
         }
-        Touch(TouchPhase.Ended);
     }
 
-    /// <summary>
-    /// A UI button: calls the public method of a behaviour on the named object, then runs a frame.
-    /// </summary>
+    // A UI button: calls the public method of a behaviour on the named object, then runs a frame.
+    // The argument is converted to the parameter's type (an enum by its name).
     public static void Press(string objectName, string methodName, string argument = null) {
-        var gameObject = FindShown(objectName);
-        foreach (var behaviour in gameObject.GetComponents<MonoBehaviour>()) {
-            var method = behaviour.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public);
+        foreach (var behaviour in Shown(objectName).GetComponents<MonoBehaviour>()) {
+            var method = behaviour.GetType().GetMethod(methodName);
             if (method != null) {
-                var parameters = method.GetParameters();
-                var arguments = parameters.Length == 0 ? new object[0] :
-                    new[] { Convert.ChangeType(argument, parameters[0].ParameterType, CultureInfo.InvariantCulture) };
-                method.Invoke(behaviour, arguments);
+                var type = method.GetParameters().Select(parameter => parameter.ParameterType).FirstOrDefault();
+                method.Invoke(behaviour, type == null ? null : new[] { type.IsEnum ? Enum.Parse(type, argument, true) :
+                    Convert.ChangeType(argument, type, CultureInfo.InvariantCulture) });
                 Wait(1);
                 return;
             }
@@ -51,17 +42,14 @@ public static class Commands {
         throw new ArgumentException(objectName + " has no button " + methodName);
     }
 
-    /// <summary>
-    /// Drags the object by dx pixels spread over the given frames, then lifts the finger in the
-    /// next frame; the lift carries the last frame's move, so a fast drag is a flick.
-    /// </summary>
-    public static void Drag(string objectName, float dx, int frames) {
-        var gameObject = FindShown(objectName);
-        var eventData = new PointerEventData();
+    // Drags the object by dx pixels spread over the given frames, then lifts the finger in the
+    // next frame; the lift carries the last frame's move, so a fast drag is a flick.
+    public static void Drag(string objectName, float dx, int frames = 1) {
+        var gameObject = Shown(objectName);
+        var eventData = new PointerEventData { delta = new Vector2(dx / frames, 0) };
         foreach (var handler in gameObject.GetComponents<IBeginDragHandler>()) {
             handler.OnBeginDrag(eventData);
         }
-        eventData.delta = new Vector2(dx / frames, 0);
         for (int i = 0; i < frames; ++i) {
             Wait(1);
             foreach (var handler in gameObject.GetComponents<IDragHandler>()) {
@@ -79,55 +67,27 @@ public static class Commands {
         Wait(1);
     }
 
-    /// <summary>
-    /// Runs one typed command; false for quit.
-    /// </summary>
+    // Runs one typed command; false for quit.
     public static bool Execute(string line) {
-        var words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
-        if (words.Length == 0) {
-            return true;
-        }
-        switch (words[0]) {
-            case "tap":
-                Tap();
-                break;
-            case "hold":
-                Hold(Number(words, 1, 30));
-                break;
-            case "wait":
-                Wait(Number(words, 1, 1));
-                break;
-            case "press":
-                Press(words[1], words[2], words.Length > 3 ? words[3] : null);
-                break;
-            case "drag":
-                Drag(words[1], float.Parse(words[2], CultureInfo.InvariantCulture), Number(words, 3, 1));
-                break;
-            case "click":
-                Click(float.Parse(words[1], CultureInfo.InvariantCulture), float.Parse(words[2], CultureInfo.InvariantCulture),
-                    words.Length > 3 ? string.Join(" ", words, 3, words.Length - 3) : null);
-                break;
-            case "video":
-                RvService.Instance.SetRvAvailable(words.Length < 2 || words[1] != "off");
-                break;
-            case "quit":
-                return false;
-            default:
-                throw new ArgumentException("unknown command " + words[0]);
+        var words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        Func<int, float> number = index => float.Parse(words[index], CultureInfo.InvariantCulture);
+        Func<int, int, int> count = (index, otherwise) => words.Length > index ? (int)number(index) : otherwise;
+        switch (words.Length > 0 ? words[0] : "") {
+            case "": break;
+            case "tap": Tap(); break;
+            case "hold": Hold(count(1, 30)); break;
+            case "wait": Wait(count(1, 1)); break;
+            case "press": Press(words[1], words[2], words.Length > 3 ? words[3] : null); break;
+            case "drag": Drag(words[1], number(2), count(3, 1)); break;
+            case "click": Click(number(1), number(2), words.Length > 3 ? string.Join(" ", words.Skip(3)) : null); break;
+            case "video": RvService.Instance.SetRvAvailable(words.Length < 2 || words[1] != "off"); break;
+            case "quit": return false;
+            default: throw new ArgumentException("unknown command " + words[0]);
         }
         return true;
     }
 
-    private static int Number(string[] words, int index, int defaultValue) {
-        return words.Length > index ? int.Parse(words[index]) : defaultValue;
-    }
-
-    private static void Touch(TouchPhase phase) {
-        Input.SetTouches(new Touch { phase = phase, fingerId = 0, position = TOUCH_POSITION });
-        Wait(1);
-    }
-
-    private static GameObject FindShown(string objectName) {
+    private static GameObject Shown(string objectName) {
         var gameObject = GameScene.Find(objectName);
         if (gameObject == null || !gameObject.activeInHierarchy) {
             throw new ArgumentException(objectName + " is not shown");

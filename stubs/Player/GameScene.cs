@@ -7,13 +7,12 @@ using UnityEngine;
 using UnityEngine.UI;
 
 public static class GameScene {
-    private const float DEATH_CLIP_LENGTH = 1.0f;
+    private static readonly Dictionary<string, GameObject> smObjects = new Dictionary<string, GameObject>();
 
-    private static Dictionary<string, GameObject> smObjects = new Dictionary<string, GameObject>();
+    // The popup objects by (int)Popup.
+    public static GameObject[] Popups { get; private set; }
 
-    /// <summary>
-    /// A scene object by the name it was loaded with.
-    /// </summary>
+    // A scene object by the name it was loaded with, or null.
     public static GameObject Find(string name) {
         GameObject gameObject;
         return smObjects.TryGetValue(name, out gameObject) ? gameObject : null;
@@ -23,77 +22,62 @@ public static class GameScene {
         return Find(name).GetComponent<T>();
     }
 
-    /// <summary>
-    /// The game scene: every behaviour of the game with its serialized fields, woken in an order
-    /// that their Awake calls need (InputManager, PopupManager and Statistics before their users).
-    /// </summary>
+    // The game scene, woken in an order that the Awake calls need (InputManager, PopupManager and
+    // Statistics before their users).
     public static void Load() {
         BeginLoad();
-        var prefabs = CreatePrefabs();
-        var skins = CreateSkins();
+        var factory = CreateFactory();
+        Add<InputManager>("InputManager");
 
-        Create("InputManager").AddComponent<InputManager>();
-
-        var audio = Create("Audio");
-        var clips = audio.AddComponent<AudioClips>();
+        var clips = Add<AudioClips>("Audio");
         foreach (var field in typeof(AudioClips).GetFields()) {
             if (field.FieldType == typeof(AudioClip)) {
                 field.SetValue(clips, AudioClip.Create(field.Name));
             }
         }
         clips.Music = Array.ConvertAll(Enum.GetNames(typeof(Music)), name => AudioClip.Create(name + "Music"));
-        var audioPlayer = audio.AddComponent<AudioPlayer>();
-        Set(audioPlayer, "mSoundSource", Create("SoundSource").AddComponent<AudioSource>());
-        Set(audioPlayer, "mMusicSource", Create("MusicSource").AddComponent<AudioSource>());
+        Set(clips.gameObject.AddComponent<AudioPlayer>(),
+            "mSoundSource", Add<AudioSource>("SoundSource"), "mMusicSource", Add<AudioSource>("MusicSource"));
 
-        var popupManager = Create("PopupManager").AddComponent<PopupManager>();
+        Set(Add<PopupManager>("PopupManager"), "mPopups", CreatePopups());
+        var statistics = Add<Statistics>("Statistics");
+        var skinUnlockController = Add<SkinUnlockController>("SkinUnlockController");
+        var achievements = Add<SocialAchievementsController>("SocialAchievementsController");
+        var levelShape = Add<LevelShape>("Level");
+        var levelTransition = Add<LevelTransition>("LevelTransition");
+        var gameRunController = Set(Add<GameRunController>("GameRunController"), "mLevelTransition", levelTransition);
 
-        var statistics = Create("Statistics").AddComponent<Statistics>();
-        var skinUnlockController = Create("SkinUnlockController").AddComponent<SkinUnlockController>();
-        var achievements = Create("SocialAchievementsController").AddComponent<SocialAchievementsController>();
-
-        var levelShape = Create("Level").AddComponent<LevelShape>();
-        var levelTransition = Create("LevelTransition").AddComponent<LevelTransition>();
-        var factory = CreateFactory(prefabs, skins);
-
-        var gameRunController = Create("GameRunController").AddComponent<GameRunController>();
-        Set(gameRunController, "mLevelTransition", levelTransition);
-
-        var narrativeView = Create("NarrativeView").AddComponent<NarrativeView>();
+        var narrativeView = Add<NarrativeView>("NarrativeView");
+        var view = narrativeView.gameObject;
         var icons = ScriptableObject.CreateInstance<NarrativeIcons>();
         icons.Sprites = new[] { Sprite.Create("NextIcon"), Sprite.Create("RetryIcon") };
-        Set(narrativeView, "mGameController", gameRunController);
-        Set(narrativeView, "mNarrativeIcons", icons);
-        Set(narrativeView, "mIcon", CreateChild(narrativeView.gameObject, "Icon").AddComponent<Image>());
-        Set(narrativeView, "mText", CreateChild(narrativeView.gameObject, "Text").AddComponent<Text>());
-        Set(narrativeView, "mSubtext", CreateChild(narrativeView.gameObject, "Subtext").AddComponent<Text>());
-        Set(narrativeView, "mBubbleParticles", Create("BubbleParticles"));
+        Set(narrativeView, "mGameController", gameRunController,
+            "mNarrativeIcons", icons, "mIcon", Child<Image>(view, "Icon"), "mText", Child<Text>(view, "Text"),
+            "mSubtext", Child<Text>(view, "Subtext"), "mBubbleParticles", Create("BubbleParticles"));
 
-        Set(popupManager, "mPopups", CreatePopups());
-        CreateSkinsPage();
+        var page = Create("SkinsPage", typeof(RectTransform));
+        ((RectTransform)page.transform).sizeDelta = new Vector2(1000, 600);
+        var content = CreateChild(page, "Pages", typeof(RectTransform));
+        for (int i = 1; i <= 4; ++i) {
+            CreateChild(content, "Page" + i, typeof(RectTransform));
+        }
+        page.AddComponent<ScrollRect>().content = (RectTransform)content.transform;
+        page.AddComponent<PagingScroll>();
 
-        var gameController = Create("GameController").AddComponent<GameController>();
-        Set(gameController, "mGameRunController", gameRunController);
-        Set(gameController, "mFactory", factory);
-        Set(gameController, "mLevelShape", levelShape);
-        Set(gameController, "mNarrativeView", narrativeView);
-        Set(gameController, "mStatistics", statistics);
-        Set(gameController, "mSkinUnlockController", skinUnlockController);
-        Set(gameController, "mSocialAchievementsController", achievements);
-        Set(gameController, "mReviveSettings", new ReviveSettings {
-            defaultOption = "default",
-            options = new[] { new ReviveOption { optionId = "default", minimumScoreForRevive = 30 } }
-        });
+        Set(Add<GameController>("GameController"), "mGameRunController", gameRunController, "mFactory", factory,
+            "mLevelShape", levelShape, "mNarrativeView", narrativeView, "mStatistics", statistics,
+            "mSkinUnlockController", skinUnlockController, "mSocialAchievementsController", achievements,
+            "mReviveSettings", new ReviveSettings {
+                defaultOption = "default",
+                options = new[] { new ReviveOption { optionId = "default", minimumScoreForRevive = 30 } }
+            });
         Engine.EndLoad();
     }
 
-    /// <summary>
-    /// The test scene: a Factory for the runner and the TestScene behaviour that previews it.
-    /// </summary>
+    // The test scene: a Factory for the runner and the TestScene behaviour that previews it.
     public static void LoadTestScene() {
         BeginLoad();
-        var factory = CreateFactory(CreatePrefabs(), CreateSkins());
-        Set(Create("TestScene").AddComponent<TestScene>(), "mFactory", factory);
+        Set(Add<TestScene>("TestScene"), "mFactory", CreateFactory());
         Engine.EndLoad();
     }
 
@@ -103,133 +87,106 @@ public static class GameScene {
         Engine.BeginLoad();
     }
 
-    private static Factory CreateFactory(Prefabs prefabs, SkinsHolder skins) {
-        var factory = Create("Factory").AddComponent<Factory>();
-        Set(factory, "mPrefabs", prefabs);
-        Set(factory, "mSkins", skins);
-        Set(factory, "mParentNode", Create("Entities").transform);
-        return factory;
+    private static Factory CreateFactory() {
+        return Set(Add<Factory>("Factory"), "mPrefabs", CreatePrefabs(), "mSkins", CreateSkins(), "mParentNode", Create("Entities").transform);
     }
 
+    // One object per Popup value, named as the scripts (RestoreSuccessful: RestorePopup), hidden.
     private static GameObject[] CreatePopups() {
-        var popups = new GameObject[Enum.GetValues(typeof(Popup)).Length];
-        foreach (Popup popup in Enum.GetValues(typeof(Popup))) {
+        Popups = Array.ConvertAll((Popup[])Enum.GetValues(typeof(Popup)), popup => {
             var name = (popup == Popup.RestoreSuccessful ? "Restore" : popup.ToString()) + "Popup";
             var gameObject = Create(name);
-            popups[(int)popup] = gameObject;
             var script = Type.GetType(name + ", Game");
             if (script != null) {
                 gameObject.AddComponent(script);
             }
-        }
-
-        var revivePopup = popups[(int)Popup.Revive].GetComponent<RevivePopup>();
-        Set(revivePopup, "mCloseButton", CreateChild(revivePopup.gameObject, "CloseButton"));
-        Set(revivePopup, "mCountdownText", CreateChild(revivePopup.gameObject, "CountdownText").AddComponent<Text>());
-        Set(revivePopup, "mCountdownFill", CreateChild(revivePopup.gameObject, "CountdownFill").AddComponent<Image>());
-        var skinUnlockedPopup = popups[(int)Popup.SkinUnlocked].GetComponent<SkinUnlockedPopup>();
-        Set(skinUnlockedPopup, "mSkinName", CreateChild(skinUnlockedPopup.gameObject, "SkinName").AddComponent<Text>());
-
-        foreach (var popup in popups) {
+            return gameObject;
+        });
+        var revive = Popups[(int)Popup.Revive];
+        Set(revive.GetComponent<RevivePopup>(), "mCloseButton", CreateChild(revive, "CloseButton"),
+            "mCountdownText", Child<Text>(revive, "CountdownText"), "mCountdownFill", Child<Image>(revive, "CountdownFill"));
+        var skinUnlocked = Popups[(int)Popup.SkinUnlocked];
+        Set(skinUnlocked.GetComponent<SkinUnlockedPopup>(), "mSkinName", Child<Text>(skinUnlocked, "SkinName"));
+        foreach (var popup in Popups) {
             popup.SetActive(false);
         }
-        return popups;
+        return Popups;
     }
 
-    private static void CreateSkinsPage() {
-        var page = new GameObject("SkinsPage", typeof(RectTransform));
-        smObjects[page.name] = page;
-        ((RectTransform)page.transform).sizeDelta = new Vector2(1000, 600);
-        var content = new GameObject("Pages", typeof(RectTransform));
-        content.transform.SetParent(page.transform, false);
-        for (int i = 1; i <= 4; ++i) {
-            new GameObject("Page" + i, typeof(RectTransform)).transform.SetParent(content.transform, false);
-        }
-        page.AddComponent<ScrollRect>().content = (RectTransform)content.transform;
-        page.AddComponent<PagingScroll>();
-    }
-
-    /// <summary>
-    /// Placeholder prefabs: a runner with a body collider, an animator whose Death clip ends with
-    /// the completion event, dust and trail; one obstacle and one warning sign per EntityType.
-    /// </summary>
+    // Placeholder assets: a runner (body collider, a Figure whose animator ends the Death clip with
+    // the completion event, dust, trail), an obstacle and a warning sign per EntityType.
     private static Prefabs CreatePrefabs() {
         var prefabs = ScriptableObject.CreateInstance<Prefabs>();
-        var player = new GameObject("Runner");
-        AddBody(player, 0.4f, 0.5f);
+        var player = prefabs.Player = Body(Asset("Runner"), 0.4f, 0.5f);
         var figure = CreateChild(player, "Figure");
         figure.transform.localPosition = new Vector3(0, 0.5f);
         figure.AddComponent<SpriteRenderer>().sprite = Sprite.Create("Runner");
-        figure.AddComponent<Animator>().SetClipEvent("Death", DEATH_CLIP_LENGTH, "NotifyAnimationComplete");
+        figure.AddComponent<Animator>().SetClipEvent("Death", 1.0f, "NotifyAnimationComplete");
         figure.AddComponent<AnimationCompletionEvent>();
-        CreateChild(player, "Dirt").AddComponent<ParticleSystem>();
-        CreateChild(player, "Trail").AddComponent<Trail>();
-        prefabs.Player = MakeAsset(player);
-
+        Child<ParticleSystem>(player, "Dirt");
+        Child<Trail>(player, "Trail");
         var types = Enum.GetNames(typeof(EntityType));
-        prefabs.Entities = Array.ConvertAll(types, type => {
-            var entity = new GameObject(type);
-            AddBody(entity, 0.5f, type == "Projectile" ? 0.0f : 0.5f).AddComponent<SpriteRenderer>().sprite = Sprite.Create(type);
-            return MakeAsset(entity);
-        });
-        prefabs.WarningSigns = Array.ConvertAll(types, type => {
-            var sign = new GameObject(type + "Sign");
-            CreateChild(sign, "Sign").AddComponent<SpriteRenderer>().sprite = Sprite.Create("WarningSign");
-            return MakeAsset(sign);
-        });
+        prefabs.Entities = Array.ConvertAll(types, type => Draw(Body(Asset(type), 0.5f, type == "Projectile" ? 0 : 0.5f), "Sprite", type));
+        prefabs.WarningSigns = Array.ConvertAll(types, type => Draw(Asset(type + "Sign"), "Sign", "WarningSign"));
         return prefabs;
     }
 
-    /// <summary>
-    /// One node tree per Skin, named as the skin: an outfit under the runner's Figure.
-    /// </summary>
+    // One asset per Skin, named as the skin: an outfit under the runner's Figure.
     private static SkinsHolder CreateSkins() {
         var skins = ScriptableObject.CreateInstance<SkinsHolder>();
         skins.Skins = Array.ConvertAll(Enum.GetNames(typeof(Skin)), name => {
-            var skin = new GameObject(name);
-            var outfit = CreateChild(CreateChild(skin, "Figure"), name + "Outfit");
-            outfit.AddComponent<SpriteRenderer>().sprite = Sprite.Create(name);
-            return MakeAsset(skin);
+            var skin = Asset(name);
+            Draw(CreateChild(skin, "Figure"), name + "Outfit", name);
+            return skin;
         });
         return skins;
     }
 
-    private static GameObject AddBody(GameObject root, float radius, float height) {
+    // Adds a Body child with a trigger collider.
+    private static GameObject Body(GameObject root, float radius, float height) {
         var body = CreateChild(root, "Body");
         body.transform.localPosition = new Vector3(0, height);
         body.AddComponent<CircleCollider2D>().radius = radius;
         body.AddComponent<Collision>();
-        return body;
-    }
-
-    private static GameObject MakeAsset(GameObject root) {
-        Engine.MakeAsset(root);
         return root;
     }
 
-    private static GameObject Create(string name) {
-        var gameObject = new GameObject(name);
-        smObjects[name] = gameObject;
-        return gameObject;
+    // Adds a child showing a sprite of that name.
+    private static GameObject Draw(GameObject parent, string name, string sprite) {
+        Child<SpriteRenderer>(parent, name).sprite = Sprite.Create(sprite);
+        return parent;
     }
 
-    private static GameObject CreateChild(GameObject parent, string name) {
-        var child = new GameObject(name);
+    // An object outside the scene, with all that is later put under it.
+    private static GameObject Asset(string name) {
+        var asset = new GameObject(name);
+        Engine.MakeAsset(asset);
+        return asset;
+    }
+
+    private static GameObject Create(string name, params Type[] components) {
+        return smObjects[name] = new GameObject(name, components);
+    }
+
+    private static T Add<T>(string name) where T : Component {
+        return Create(name).AddComponent<T>();
+    }
+
+    private static GameObject CreateChild(GameObject parent, string name, params Type[] components) {
+        var child = new GameObject(name, components);
         child.transform.SetParent(parent.transform, false);
         return child;
     }
 
-    /// <summary>
-    /// Sets a serialized field, as the engine does when it loads the scene.
-    /// </summary>
-    private static void Set(object target, string fieldName, object value) {
-        for (var type = target.GetType(); type != null; type = type.BaseType) {
-            var field = type.GetField(fieldName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            if (field != null) {
-                field.SetValue(target, value);
-                return;
-            }
+    private static T Child<T>(GameObject parent, string name) where T : Component {
+        return CreateChild(parent, name).AddComponent<T>();
+    }
+
+    // Sets serialized fields, given as name and value pairs, as the engine does when it loads the scene.
+    private static T Set<T>(T target, params object[] fields) {
+        for (int i = 0; i < fields.Length; i += 2) {
+            target.GetType().GetField((string)fields[i], BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, fields[i + 1]);
         }
-        throw new MissingFieldException(target.GetType().Name, fieldName);
+        return target;
     }
 }
