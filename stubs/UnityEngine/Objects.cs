@@ -1,294 +1,332 @@
-// Stand-in for the game engine's objects, components and game objects: only what the game calls.
+// Stands in for the engine's objects, components, game objects, transforms and Instantiate.
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
 
-namespace UnityEngine {
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class SerializeField : Attribute { }
+namespace UnityEngine;
 
-    [AttributeUsage(AttributeTargets.Class)]
-    public sealed class CreateAssetMenuAttribute : Attribute {
-        public string fileName { get; set; }
-        public string menuName { get; set; }
+public sealed class SerializeField : Attribute { }
+
+public sealed class CreateAssetMenuAttribute : Attribute { }
+
+public sealed class RequireComponent : Attribute {
+    internal Type mType;
+
+    public RequireComponent(Type requiredComponent) { mType = requiredComponent; }
+}
+
+public class Object {
+    private static int smNextId;
+    internal int mId = ++smNextId;
+    internal bool mDestroyed;
+    private string mName = "";
+
+    public string name {
+        get => this is Component c ? c.gameObject.name : mName;
+        set { if (this is Component c) c.gameObject.name = value; else mName = value; }
     }
 
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]
-    public sealed class RequireComponent : Attribute {
-        internal readonly Type mType;
+    internal static bool IsNull(Object o) => ReferenceEquals(o, null) || o.mDestroyed;
 
-        public RequireComponent(Type requiredComponent) { mType = requiredComponent; }
-    }
+    public static bool operator ==(Object a, Object b) => IsNull(a) || IsNull(b) ? IsNull(a) && IsNull(b) : ReferenceEquals(a, b);
+    public static bool operator !=(Object a, Object b) => !(a == b);
 
-    public class Object {
-        private static int smNextId;
+    public override bool Equals(object other) => other == null ? mDestroyed : ReferenceEquals(this, other);
+    public override int GetHashCode() => mId;
 
-        internal int mId = ++smNextId;
-        internal bool mDestroyed;
-        private string mName = "";
+    public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays = false) where T : Object =>
+        Clone(original, parent, worldPositionStays, null, default);
 
-        public string name {
-            get { return GetName(); }
-            set { SetName(value); }
+    public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object =>
+        Clone(original, parent, false, position, rotation);
+
+    public static void Destroy(Object obj) {
+        if (IsNull(obj)) {
+            return;
         }
-
-        internal virtual string GetName() => mName;
-        internal virtual void SetName(string value) { mName = value; }
-
-        internal Object ShallowCopy() {
-            Object copy = (Object)MemberwiseClone();
-            copy.mId = ++smNextId;
-            copy.mDestroyed = false;
-            return copy;
-        }
-
-        internal static bool IsNull(Object o) => ReferenceEquals(o, null) || o.mDestroyed;
-
-        public static bool operator ==(Object a, Object b) {
-            bool aNull = IsNull(a), bNull = IsNull(b);
-            return aNull || bNull ? aNull && bNull : ReferenceEquals(a, b);
-        }
-        public static bool operator !=(Object a, Object b) => !(a == b);
-        public static implicit operator bool(Object o) => !IsNull(o);
-
-        public override bool Equals(object other) => other == null ? mDestroyed : ReferenceEquals(this, other);
-        public override int GetHashCode() => mId;
-        public override string ToString() => name + " (" + GetType().Name + ")";
-
-        public static Object Instantiate(Object original) => Cloner.Clone(original, null, true, null, null);
-        public static Object Instantiate(Object original, Transform parent) => Cloner.Clone(original, parent, false, null, null);
-        public static Object Instantiate(Object original, Transform parent, bool worldPositionStays) =>
-            Cloner.Clone(original, parent, worldPositionStays, null, null);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) =>
-            Cloner.Clone(original, parent, false, position, rotation);
-        public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Instantiate((Object)original, parent);
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object =>
-            (T)Instantiate((Object)original, parent, worldPositionStays);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object =>
-            (T)Instantiate((Object)original, position, rotation, parent);
-
-        public static void Destroy(Object obj) {
-            if (IsNull(obj)) {
-                return;
-            }
-            if (obj is GameObject gameObject) {
-                Engine.DestroyGameObject(gameObject);
-            } else if (obj is Transform) {
-                Debug.LogWarning("Destroying a Transform is not allowed: destroy its GameObject");
-            } else if (obj is Component component) {
-                Engine.DestroyComponent(component);
-            } else {
-                obj.mDestroyed = true;
-            }
+        if (obj is GameObject gameObject) {
+            Engine.DestroyGameObject(gameObject);
+        } else if (obj is Component component) {
+            Engine.DestroyComponent(component);
+        } else {
+            obj.mDestroyed = true;
         }
     }
 
-    public class Component : Object {
-        internal GameObject mGameObject;
-
-        public GameObject gameObject => mGameObject;
-        public Transform transform => mGameObject == null ? null : mGameObject.transform;
-
-        internal override string GetName() => mGameObject == null ? base.GetName() : mGameObject.name;
-        internal override void SetName(string value) {
-            if (mGameObject == null) {
-                base.SetName(value);
-            } else {
-                mGameObject.name = value;
+    // Copies the hierarchy of a game object (or of a component's object) with its components; references into it are remapped.
+    private static T Clone<T>(T original, Transform parent, bool worldPositionStays, Vector3? position, Quaternion rotation) where T : Object {
+        GameObject root = original as GameObject ?? (original as Component).gameObject;
+        var map = new Dictionary<Object, Object>();
+        var pairs = new List<(Component source, Component copy)>();
+        foreach (GameObject source in root.Tree()) {
+            var copy = new GameObject(source == root ? source.name + "(Clone)" : source.name, source.transform is RectTransform) {
+                mActiveSelf = source.mActiveSelf, layer = source.layer
+            };
+            if (source != root) {
+                copy.transform.SetParentRaw((Transform)map[source.transform.parent]);
+            }
+            map[source] = copy;
+            foreach (Component component in source.mComponents) {
+                Component copyComponent = component is Transform ? copy.transform : copy.AddComponentRaw(component.GetType());
+                map[component] = copyComponent;
+                pairs.Add((component, copyComponent));
             }
         }
-
-        public T GetComponent<T>() => mGameObject.GetComponent<T>();
-        public T[] GetComponents<T>() => mGameObject.GetComponents<T>();
-        public T GetComponentInChildren<T>(bool includeInactive = false) =>
-            mGameObject.GetComponentInChildren<T>(includeInactive);
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) =>
-            mGameObject.GetComponentsInChildren<T>(includeInactive);
-
-        // Copies the engine data of a component of the same type (Instantiate); remap maps references.
-        internal virtual void CopyFrom(Component source, Func<Object, Object> remap) { }
-    }
-
-    public class Behaviour : Component {
-        internal bool mEnabled = true;
-        internal bool mAwoken;
-        internal bool mLive;
-        internal bool mStarted;
-
-        public bool enabled {
-            get { return mEnabled; }
-            set {
-                if (mEnabled == value) {
-                    return;
-                }
-                mEnabled = value;
-                Engine.Refresh(this);
+        Func<Object, Object> remap = o => o is not null && map.TryGetValue(o, out Object mapped) ? mapped : o;
+        foreach (var (source, copy) in pairs) {
+            if (source is Behaviour behaviour) {
+                ((Behaviour)copy).mEnabled = behaviour.mEnabled;
             }
+            copy.CopyFrom(source, remap);
+            CopyFields(source, copy, remap);
         }
-    }
-
-    public class MonoBehaviour : Behaviour {
-        public Coroutine StartCoroutine(IEnumerator routine) => Coroutines.Start(this, routine);
-        public void StopCoroutine(Coroutine routine) { Coroutines.Stop(routine); }
-        public void StopAllCoroutines() { Coroutines.StopAll(this); }
-    }
-
-    public class ScriptableObject : Object {
-        public static T CreateInstance<T>() where T : ScriptableObject {
-            T instance = (T)Activator.CreateInstance(typeof(T), true);
-            instance.name = "";
-            return instance;
+        Transform rootCopy = (Transform)map[root.transform];
+        rootCopy.SetParentRaw(parent);
+        if (position.HasValue) {
+            rootCopy.position = position.Value;
+            rootCopy.rotation = rotation;
+        } else if (worldPositionStays) {
+            rootCopy.SetWorld(root.transform.position, root.transform.rotation, root.transform.lossyScale);
         }
-    }
-
-    public sealed class GameObject : Object {
-        private readonly List<Component> mComponents = new List<Component>();
-        private Transform mTransform;
-        private bool mActiveSelf = true;
-        internal bool mAssetMark;
-
-        public GameObject(string name) : this(name, false) { }
-
-        public GameObject(string name, params Type[] components)
-            : this(name, Array.IndexOf(components, typeof(RectTransform)) >= 0) {
-            foreach (Type type in components) {
-                if (!typeof(Transform).IsAssignableFrom(type)) {
-                    AddComponent(type);
-                }
-            }
-        }
-
-        internal GameObject(string name, bool rect) {
-            this.name = name;
-            mTransform = rect ? new RectTransform() : new Transform();
-            mTransform.mGameObject = this;
-            mComponents.Add(mTransform);
-            Engine.smObjects.Add(this);
-        }
-
-        public Transform transform => mTransform;
-        public int layer { get; set; }
-        public bool activeSelf => mActiveSelf;
-        public bool activeInHierarchy =>
-            mActiveSelf && (mTransform.parent == null || mTransform.parent.gameObject.activeInHierarchy);
-
-        // True when this object or one above it was marked with Engine.MakeAsset.
-        internal bool IsAsset => mAssetMark || (mTransform.parent != null && mTransform.parent.gameObject.IsAsset);
-
-        internal List<Component> Components => mComponents;
-
-        internal void SetActiveRaw(bool value) { mActiveSelf = value; }
-
-        public void SetActive(bool value) {
-            if (mActiveSelf == value) {
-                return;
-            }
-            mActiveSelf = value;
-            Engine.RefreshTree(this);
-        }
-
-        public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
-
-        public Component AddComponent(Type componentType) {
-            if (typeof(Transform).IsAssignableFrom(componentType)) {
-                return AddTransform(componentType);
-            }
-            foreach (RequireComponent require in componentType.GetCustomAttributes(typeof(RequireComponent), true)) {
-                if (require.mType != null && GetComponent(require.mType) == null) {
-                    AddComponent(require.mType);
-                }
-            }
-            Component component = AddComponentRaw(componentType);
-            if (component is Behaviour behaviour) {
+        foreach (var (_, copy) in pairs) {
+            if (copy is Behaviour behaviour) {
                 Engine.Added(behaviour);
             }
-            return component;
         }
+        return (T)map[original];
+    }
 
-        // Attaches a new component without running any life cycle message.
-        internal Component AddComponentRaw(Type componentType) {
-            Component component = (Component)Activator.CreateInstance(componentType, true);
-            component.mGameObject = this;
-            mComponents.Add(component);
-            Engine.Register(component);
-            return component;
-        }
-
-        // Replaces the Transform by a RectTransform, keeping its place, data and children.
-        private Component AddTransform(Type type) {
-            if (type.IsInstanceOfType(mTransform)) {
-                return mTransform;
-            }
-            Transform old = mTransform;
-            Transform replacement = (Transform)Activator.CreateInstance(type, true);
-            replacement.mGameObject = this;
-            replacement.CopyFrom(old, null);
-            replacement.ReplaceInHierarchy(old);
-            mTransform = replacement;
-            mComponents[0] = replacement;
-            old.mDestroyed = true;
-            return replacement;
-        }
-
-        internal void RemoveComponent(Component component) { mComponents.Remove(component); }
-
-        internal Component GetComponent(Type type) {
-            foreach (Component component in mComponents) {
-                if (type.IsInstanceOfType(component)) {
-                    return component;
+    private static void CopyFields(Component source, Component copy, Func<Object, Object> remap) {
+        for (Type type = source.GetType(); type.Assembly != typeof(Object).Assembly; type = type.BaseType) {
+            foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
+                Type fieldType = field.FieldType;
+                if (!(field.IsPublic || field.IsDefined(typeof(SerializeField)))
+                        || !(fieldType.IsValueType || fieldType == typeof(string) || fieldType.IsArray || typeof(Object).IsAssignableFrom(fieldType))) {
+                    continue;
                 }
-            }
-            return null;
-        }
-
-        public T GetComponent<T>() {
-            foreach (Component component in mComponents) {
-                if (component is T found) {
-                    return found;
+                object value = field.GetValue(source);
+                if (value is Array array) {
+                    array = (Array)array.Clone();
+                    for (int i = 0; i < array.Length; i++) {
+                        if (array.GetValue(i) is Object element) {
+                            array.SetValue(remap(element), i);
+                        }
+                    }
+                    value = array;
                 }
-            }
-            return default(T);
-        }
-
-        public T[] GetComponents<T>() {
-            List<T> found = new List<T>();
-            Collect(found, false, true);
-            return found.ToArray();
-        }
-
-        public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
-
-        public T GetComponentInChildren<T>(bool includeInactive) {
-            T[] found = GetComponentsInChildren<T>(includeInactive);
-            return found.Length > 0 ? found[0] : default(T);
-        }
-
-        public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive) {
-            List<T> found = new List<T>();
-            if (includeInactive || activeInHierarchy) {
-                Collect(found, includeInactive, false);
-            }
-            return found.ToArray();
-        }
-
-        private void Collect<T>(List<T> found, bool includeInactive, bool selfOnly) {
-            foreach (Component component in mComponents) {
-                if (component is T match) {
-                    found.Add(match);
-                }
-            }
-            if (selfOnly) {
-                return;
-            }
-            for (int i = 0; i < mTransform.childCount; i++) {
-                GameObject child = mTransform.GetChild(i).gameObject;
-                if (includeInactive || child.mActiveSelf) {
-                    child.Collect(found, includeInactive, false);
-                }
+                field.SetValue(copy, value is Object o ? remap(o) : value);
             }
         }
+    }
+}
+
+public class Component : Object {
+    internal GameObject mGameObject;
+
+    public GameObject gameObject => mGameObject;
+    public Transform transform => mGameObject.transform;
+
+    public T GetComponent<T>() => mGameObject.GetComponent<T>();
+    public T GetComponentInChildren<T>() => mGameObject.GetComponentInChildren<T>();
+    public T[] GetComponentsInChildren<T>() => mGameObject.GetComponentsInChildren<T>();
+
+    internal virtual void CopyFrom(Component source, Func<Object, Object> remap) { }
+}
+
+public class Behaviour : Component {
+    internal bool mEnabled = true, mAwoken, mLive, mStarted;
+
+    public bool enabled {
+        get => mEnabled;
+        set { mEnabled = value; Engine.Refresh(this); }
+    }
+}
+
+public class MonoBehaviour : Behaviour {
+    public Coroutine StartCoroutine(IEnumerator routine) => Coroutines.Start(this, routine);
+    public void StopAllCoroutines() => Coroutines.StopAll(this);
+}
+
+public class ScriptableObject : Object {
+    public static T CreateInstance<T>() where T : ScriptableObject => Activator.CreateInstance<T>();
+}
+
+public sealed class GameObject : Object {
+    internal readonly List<Component> mComponents = new List<Component>();
+    internal bool mActiveSelf = true, mAssetMark;
+
+    public GameObject(string name, params Type[] components) : this(name, components.Contains(typeof(RectTransform))) {
+        foreach (Type type in components) {
+            if (type != typeof(RectTransform)) {
+                AddComponent(type);
+            }
+        }
+    }
+
+    internal GameObject(string name, bool rect) {
+        this.name = name;
+        transform = rect ? new RectTransform() : new Transform();
+        transform.mGameObject = this;
+        mComponents.Add(transform);
+        Engine.smObjects.Add(this);
+    }
+
+    public Transform transform { get; }
+    public int layer { get; set; }
+    public bool activeSelf => mActiveSelf;
+    public bool activeInHierarchy => mActiveSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
+    internal bool IsAsset => mAssetMark || transform.parent != null && transform.parent.gameObject.IsAsset;
+
+    public void SetActive(bool value) {
+        mActiveSelf = value;
+        Engine.RefreshTree(this);
+    }
+
+    // This object and those below it, depth first; without inactive ones below unless all.
+    internal List<GameObject> Tree(bool all = true, List<GameObject> into = null) {
+        into ??= new List<GameObject>();
+        into.Add(this);
+        foreach (Transform child in transform.mChildren) {
+            if (all || child.gameObject.mActiveSelf) {
+                child.gameObject.Tree(all, into);
+            }
+        }
+        return into;
+    }
+
+    public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
+
+    public Component AddComponent(Type componentType) {
+        foreach (RequireComponent require in componentType.GetCustomAttributes(typeof(RequireComponent), true)) {
+            if (GetComponent(require.mType) == null) {
+                AddComponent(require.mType);
+            }
+        }
+        Component component = AddComponentRaw(componentType);
+        if (component is Behaviour behaviour) {
+            Engine.Added(behaviour);
+        }
+        return component;
+    }
+
+    internal Component AddComponentRaw(Type componentType) {
+        var component = (Component)Activator.CreateInstance(componentType, true);
+        component.mGameObject = this;
+        mComponents.Add(component);
+        if (component is Behaviour behaviour) {
+            Engine.smBehaviours.Add(behaviour);
+        }
+        return component;
+    }
+
+    internal Component GetComponent(Type type) => mComponents.Find(type.IsInstanceOfType);
+
+    public T GetComponent<T>() => mComponents.OfType<T>().FirstOrDefault();
+    public T[] GetComponents<T>() => mComponents.OfType<T>().ToArray();
+    public T GetComponentInChildren<T>() => GetComponentsInChildren<T>().FirstOrDefault();
+
+    public T[] GetComponentsInChildren<T>() => activeInHierarchy ? Tree(false).SelectMany(o => o.mComponents.OfType<T>()).ToArray() : new T[0];
+}
+
+public class Transform : Component {
+    internal readonly List<Transform> mChildren = new List<Transform>();
+    private Transform mParent;
+
+    public Vector3 localPosition { get; set; }
+    public Quaternion localRotation { get; set; }
+    public Vector3 localScale { get; set; } = new Vector3(1, 1, 1);
+
+    public Transform parent {
+        get => mParent;
+        set => SetParent(value);
+    }
+
+    public int childCount => mChildren.Count;
+
+    public Transform GetChild(int index) => mChildren[index];
+
+    public Transform Find(string name) => mChildren.Find(child => child.name == name);
+
+    public void SetParent(Transform parent, bool worldPositionStays = true) {
+        if (ReferenceEquals(parent, mParent)) {
+            return;
+        }
+        Vector3 worldPosition = position, worldScale = lossyScale;
+        Quaternion worldRotation = rotation;
+        SetParentRaw(parent);
+        if (worldPositionStays) {
+            SetWorld(worldPosition, worldRotation, worldScale);
+        }
+        Engine.RefreshTree(gameObject);
+    }
+
+    internal void SetParentRaw(Transform parent) {
+        mParent?.mChildren.Remove(this);
+        mParent = parent;
+        parent?.mChildren.Add(this);
+    }
+
+    internal void SetWorld(Vector3 worldPosition, Quaternion worldRotation, Vector3 worldScale) {
+        position = worldPosition;
+        rotation = worldRotation;
+        localScale = mParent == null ? worldScale : Divide(worldScale, mParent.lossyScale);
+    }
+
+    public Vector3 position {
+        get => mParent == null ? localPosition : mParent.position + mParent.rotation * Multiply(mParent.lossyScale, localPosition);
+        set => localPosition = mParent == null ? value
+            : Divide(Quaternion.Euler(0, 0, -mParent.rotation.z) * (value - mParent.position), mParent.lossyScale);
+    }
+
+    public Quaternion rotation {
+        get => mParent == null ? localRotation : mParent.rotation * localRotation;
+        set => localRotation = mParent == null ? value : Quaternion.Euler(0, 0, -mParent.rotation.z) * value;
+    }
+
+    public Vector3 lossyScale => mParent == null ? localScale : Multiply(mParent.lossyScale, localScale);
+
+    private static Vector3 Multiply(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
+
+    private static Vector3 Divide(Vector3 a, Vector3 b) =>
+        new Vector3(b.x == 0 ? 0 : a.x / b.x, b.y == 0 ? 0 : a.y / b.y, b.z == 0 ? 0 : a.z / b.z);
+
+    internal override void CopyFrom(Component source, Func<Object, Object> remap) {
+        var from = (Transform)source;
+        localPosition = from.localPosition;
+        localRotation = from.localRotation;
+        localScale = from.localScale;
+    }
+}
+
+public class RectTransform : Transform {
+    public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
+    public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
+    public Vector2 sizeDelta { get; set; } = new Vector2(100, 100);
+
+    public Rect rect {
+        get {
+            Rect parentRect = parent is RectTransform p ? p.rect : default;
+            float width = (anchorMax.x - anchorMin.x) * parentRect.width + sizeDelta.x;
+            float height = (anchorMax.y - anchorMin.y) * parentRect.height + sizeDelta.y;
+            return new Rect(-width / 2, -height / 2, width, height);
+        }
+    }
+
+    public void GetLocalCorners(Vector3[] fourCorners) {
+        Rect r = rect;
+        fourCorners[0] = new Vector3(r.x, r.y);
+        fourCorners[1] = new Vector3(r.x, r.y + r.height);
+        fourCorners[2] = new Vector3(r.x + r.width, r.y + r.height);
+        fourCorners[3] = new Vector3(r.x + r.width, r.y);
+    }
+
+    internal override void CopyFrom(Component source, Func<Object, Object> remap) {
+        base.CopyFrom(source, remap);
+        var from = (RectTransform)source;
+        anchorMin = from.anchorMin;
+        anchorMax = from.anchorMax;
+        sizeDelta = from.sizeDelta;
     }
 }

@@ -109,7 +109,7 @@ public class ScreenTests : SceneTest {
 
     [Fact]
     public void SkinUnlockedPopupShowsThePendingSkinAndItsCloseLetsTheLevelFail() {
-        var skin = ((Skin[])Enum.GetValues(typeof(Skin))).First(locked => !SkinState.IsSkinUnlocked(locked));
+        var skin = Enum.GetValues<Skin>().First(locked => !SkinState.IsSkinUnlocked(locked));
         SkinState.UnlockSkin(skin);
         Die(false);
         var popup = GameScene.Find("SkinUnlockedPopup");
@@ -125,9 +125,9 @@ public class ScreenTests : SceneTest {
         var icon = view.GetComponentInChildren<Image>();
         Func<string> shown = () => string.Join(" ", view.activeSelf, string.Join("/", texts.Select(text => text.text)),
             icon.enabled ? icon.sprite.name : "-", GameScene.Find("BubbleParticles").activeSelf);
-        Assert.Equal("True Run to fill the ring. Tap to jump!/ NextIcon True", shown());
+        Assert.Equal($"True {LevelData.Instance.GetNarrativeForLevelIndex(0)}/ NextIcon True", shown());
         Die(false);
-        Assert.Equal("True A sign blinks where something will appear./ RetryIcon False", shown());
+        Assert.Equal($"True {LevelData.Instance.GetNarrativeForLevelIndex(1)}/ RetryIcon False", shown());
         Scene.GetObject<Narrative>().SetContents(NarrativeIcon.None, "a", "b");
         Assert.Equal("True a/b - False", shown());
         Commands.Tap();
@@ -149,9 +149,9 @@ public class ScreenTests : SceneTest {
         ProfileState.CurrentLevel = 2;
         Commands.Tap();
         Assert.Equal(2, hides.Count);
-        Scene.GetObject<LevelProgress>().AddSpan(0, 3);
-        Scene.GetObject<LevelProgress>().AddSpan(3, 6);
-        Scene.GetObject<LevelProgress>().AddSpan(6, 2 * Mathf.PI);
+        foreach (var end in new[] { 3, 6, 2 * Mathf.PI }) {
+            Scene.GetObject<LevelProgress>().AddSpan(end - 3, end);
+        }
         Commands.Wait(70);
         Commands.Tap();
         Commands.Wait(1);
@@ -164,15 +164,16 @@ public class ScreenTests : SceneTest {
         var content = paging.GetComponent<ScrollRect>().content;
         var pages = new List<int>();
         paging.OnPageChanged += () => pages.Add(paging.CurrentPage);
-        // Slow drags (under 0.3 inch/s at release) snap to the nearest page; fast ones flick.
+        // A release slower than 0.3 inch/s (0.8 px a frame) snaps to the nearest page; a faster one
+        // flicks a page on.
         Commands.Drag("SkinsPage", -700, 1000);
         Commands.Wait(120);
         Assert.Equal(-1000, content.localPosition.x, 0);
-        Commands.Drag("SkinsPage", -300);
+        Commands.Drag("SkinsPage", -600, 300);
         Commands.Wait(120);
-        Assert.Equal(-2000, content.localPosition.x, 0);
-        Commands.Drag("SkinsPage", 300);
-        Assert.Equal(new[] { 1, 2, 1 }, pages);
+        Assert.Equal(-3000, content.localPosition.x, 0);
+        Commands.Drag("SkinsPage", 300, 300);
+        Assert.Equal(new[] { 1, 2, 3, 2 }, pages);
     }
 }
 
@@ -202,6 +203,8 @@ public class TestSceneTests {
         Commands.Click(180, 85, "19");
         Commands.Click(240, 85);
         Assert.Equal((0, 19), Parameters());
+        Commands.Click(240, 55);
+        Assert.Equal((8, 0), Parameters());
     }
 
     [Theory]
