@@ -5,14 +5,12 @@ using UnityEngine;
 /// the last frame to LevelProgress. In the air only the start moves along, so a jump leaves a gap.
 /// </summary>
 public class LineFillerSystem : Processor {
-    private Scene mScene;
     private LineFillerComponent mLineFillerComponent;
     private PositionComponent mPositionComponent;
     private PhysicsComponent mPhysicsComponent;
     private LevelProgress mLevelProgress;
 
     public LineFillerSystem(Scene scene) {
-        mScene = scene;
         mLineFillerComponent = scene.GetComponent<LineFillerComponent>();
         mPositionComponent = scene.GetComponent<PositionComponent>();
         mPhysicsComponent = scene.GetComponent<PhysicsComponent>();
@@ -23,10 +21,8 @@ public class LineFillerSystem : Processor {
     /// Starts the entity's fill at its current position, so nothing before it is filled.
     /// </summary>
     public void Snap(Entity entity) {
-        var lineFiller = mScene.GetComponent<LineFillerComponent>();
-        var position = mScene.GetComponent<PositionComponent>();
-        lineFiller.mLastPositions[lineFiller.GetComponentIndex(entity).Id] =
-            position.mPositions[position.GetComponentIndex(entity).Id].x;
+        mLineFillerComponent.mLastPositions[mLineFillerComponent.GetComponentIndex(entity).Id] =
+            mPositionComponent.mPositions[mPositionComponent.GetComponentIndex(entity).Id].x;
     }
 
     public override void RunFrame() {

@@ -54,7 +54,7 @@ public static class Program {
 	private static void Subscribe() {
 		var gameRunController = GameScene.Get<GameRunController>("GameRunController");
 		var scene = smScene = gameRunController.Scene;
-		gameRunController.OnLevelStarted += mode => Log($"level {ProfileState.CurrentLevel + 1} started ({mode})");
+		gameRunController.OnLevelStarted += mode => Log($"level {ProfileState.CurrentLevel + 1} started ({mode}), radius {scene.GetObject<LevelShape>().Radius}");
 		gameRunController.OnLevelSuccessful += () => Log("level successful");
 		gameRunController.OnLevelFailed += () => Log("level failed");
 		gameRunController.OnGameOver += () => Log("game over, best level " + ProfileState.BestLevel);
