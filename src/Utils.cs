@@ -5,10 +5,6 @@ public static class Utils {
     /// Grows the list with default values until it holds at least size items; never shrinks it.
     /// </summary>
     public static void ResizeUpwards<T>(ref List<T> list, int size) {
-        if (list == null) {
-            list = new List<T>();
-        }
-
         while (list.Count < size) {
             list.Add(default(T));
         }

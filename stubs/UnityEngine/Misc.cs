@@ -34,7 +34,6 @@ public static class Screen {
     // Stand-in only: the setters.
     public static float dpi { get; set; } = 160;
     public static int width { get; set; } = 1080;
-    public static int height { get; set; } = 1920;
 }
 
 public static class GUI {

@@ -106,9 +106,8 @@ public static class Mathf {
 }
 
 public static class Random {
-    private static System.Random smRandom = new System.Random();
+    private static readonly System.Random smRandom = new System.Random();
 
     public static float Range(float min, float max) => min + (max - min) * (float)(smRandom.Next() / (double)(int.MaxValue - 1));
     public static int Range(int min, int max) => max <= min ? min : smRandom.Next(min, max);
-    public static void InitState(int seed) => smRandom = new System.Random(seed);
 }
