@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Sits beside an entity's collider and records in ColliderComponent every entity it starts to
-/// touch. Copies that were never given an entity record nothing.
+/// touch.
 /// </summary>
 public class Collision : MonoBehaviour {
     private Entity mEntity = Entity.Invalid();
@@ -14,15 +14,7 @@ public class Collision : MonoBehaviour {
     }
 
     private void OnTriggerEnter2D(Collider2D other) {
-        var otherCollision = other.GetComponent<Collision>();
-        if (mScene == null || otherCollision == null || !otherCollision.mEntity.IsValid()) {
-            return;
-        }
-
         var colliderComponent = mScene.GetComponent<ColliderComponent>();
-        var index = colliderComponent.GetComponentIndexOptional(mEntity);
-        if (index.IsValid()) {
-            colliderComponent.mCollisions[index.Id].Add(otherCollision.mEntity);
-        }
+        colliderComponent.mCollisions[colliderComponent.GetComponentIndex(mEntity).Id].Add(other.GetComponent<Collision>().mEntity);
     }
 }

@@ -42,21 +42,19 @@ public abstract class ComponentManager<T> : IComponentManager where T : Componen
         }
     }
 
-    protected readonly Scene mScene;
     private readonly Entity[] mOwners;
     private readonly Dictionary<Entity, int> mIndices = new Dictionary<Entity, int>();
     private int mCount;
 
     protected ComponentManager(Scene scene, int capacity) {
-        mScene = scene;
         mOwners = new Entity[capacity];
     }
 
     /// <summary>
-    /// Gives an invalid index when the manager is full or the entity already has the component.
+    /// Gives an invalid index when the manager is full.
     /// </summary>
     public Index CreateComponent(Entity entity) {
-        if (mCount == mOwners.Length || mIndices.ContainsKey(entity)) {
+        if (mCount == mOwners.Length) {
             return new Index(-1);
         }
 

@@ -11,10 +11,6 @@ public struct Entity : IEquatable<Entity> {
         mId = id;
     }
 
-    public int Id {
-        get { return mId; }
-    }
-
     public static Entity Invalid() {
         return new Entity(-1);
     }
@@ -33,14 +29,6 @@ public struct Entity : IEquatable<Entity> {
 
     public override int GetHashCode() {
         return mId;
-    }
-
-    public static bool operator ==(Entity a, Entity b) {
-        return a.mId == b.mId;
-    }
-
-    public static bool operator !=(Entity a, Entity b) {
-        return a.mId != b.mId;
     }
 
     public override string ToString() {

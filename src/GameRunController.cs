@@ -140,7 +140,7 @@ public class GameRunController : MonoBehaviour {
         PopupManager.Instance.OnAllPopupsClosed += OnAllPopupsClosed;
     }
 
-    public IEnumerator WaitForUserInputAndStartGame(LevelMode levelMode = LevelMode.New) {
+    public IEnumerator WaitForUserInputAndStartGame(LevelMode levelMode) {
         yield return StartCoroutine(WaitForUserInput());
         StartLevel(ProfileState.CurrentLevel, levelMode);
     }

@@ -14,34 +14,40 @@ public class InteractiveTutorialSystem : Processor {
     private const float PASSED_DISTANCE = 15.0f * Mathf.Deg2Rad;
 
     private readonly ComponentManager<InteractiveTutorialComponent>.Index mIndex = new ComponentManager<InteractiveTutorialComponent>.Index(0);
-    private Scene mScene;
     private InteractiveTutorialComponent mTutorial;
-    private PositionComponent mPositions;
+    private PositionComponent mPositionComponent;
+    private PlayerComponent mPlayerComponent;
+    private PhysicsComponent mPhysicsComponent;
+    private JumpComponent mJumpComponent;
+    private IndexComponent mIndexComponent;
     private InteractionPointNotifier mNotifier;
+    private Narrative mNarrative;
     private float mRunnerAngle;
 
     public InteractiveTutorialSystem(Scene scene) {
-        mScene = scene;
         mTutorial = scene.GetComponent<InteractiveTutorialComponent>();
-        mPositions = scene.GetComponent<PositionComponent>();
+        mPositionComponent = scene.GetComponent<PositionComponent>();
+        mPlayerComponent = scene.GetComponent<PlayerComponent>();
+        mPhysicsComponent = scene.GetComponent<PhysicsComponent>();
+        mJumpComponent = scene.GetComponent<JumpComponent>();
+        mIndexComponent = scene.GetComponent<IndexComponent>();
         mNotifier = scene.GetObject<InteractionPointNotifier>();
+        mNarrative = scene.GetObject<Narrative>();
     }
 
     public override void RunFrame() {
         if (mTutorial.GetComponentCount().Id == 0) {
             return;
         }
-        var runner = mScene.GetComponent<PlayerComponent>().GetOwner(new ComponentManager<PlayerComponent>.Index(0));
-        mRunnerAngle = mPositions.mPositions[mPositions.GetComponentIndex(runner).Id].x;
-        var physics = mScene.GetComponent<PhysicsComponent>();
-        var physicsId = physics.GetComponentIndex(runner).Id;
-        var jump = mScene.GetComponent<JumpComponent>();
-        var jumpId = jump.GetComponentIndex(runner).Id;
+        var runner = mPlayerComponent.GetOwner(new ComponentManager<PlayerComponent>.Index(0));
+        mRunnerAngle = mPositionComponent.mPositions[mPositionComponent.GetComponentIndex(runner).Id].x;
+        var physicsId = mPhysicsComponent.GetComponentIndex(runner).Id;
+        var jumpId = mJumpComponent.GetComponentIndex(runner).Id;
         var input = InputManager.Instance;
         if (mTutorial.mInputActive[mIndex.Id] && Ahead(mTutorial.mInputDeactivationPosition[mIndex.Id]) < 0.0f) {
             // A press still pending when the span ends is dropped.
             mTutorial.mInputActive[mIndex.Id] = false;
-            jump.mJumpInfos[jumpId] &= ~JumpInfo.IsRequested;
+            mJumpComponent.mJumpInfos[jumpId] &= ~JumpInfo.IsRequested;
         }
 
         switch (mTutorial.mStates[mIndex.Id]) {
@@ -58,7 +64,7 @@ public class InteractiveTutorialSystem : Processor {
                 Go(IsGone(1), State.FreezeBeforeLargeObstacle);
                 break;
             case State.FreezeBeforeLargeObstacle:
-                if (physics.mIsGrounded[physicsId] && Distance(2) < LARGE_FREEZE_DISTANCE) {
+                if (mPhysicsComponent.mIsGrounded[physicsId] && Distance(2) < LARGE_FREEZE_DISTANCE) {
                     Freeze(2, State.WaitAndShowLongTapMessage);
                 }
                 break;
@@ -70,11 +76,11 @@ public class InteractiveTutorialSystem : Processor {
                 Resume(State.WaitForHighJumpCompletion);
                 break;
             case State.WaitForHighJumpCompletion:
-                if (!physics.mIsGrounded[physicsId] && physics.mVerticalVelocities[physicsId] <= 0.0f) {
+                if (!mPhysicsComponent.mIsGrounded[physicsId] && mPhysicsComponent.mVerticalVelocities[physicsId] <= 0.0f) {
                     Go(true, State.WaitForLargeObstacleToDisappear);
                 } else if (Go(!input.IsTouch(), State.InterruptedHighJump, "Hold longer to jump higher!")) {
                     // Keeps this frame's jump from being cut, so the next hold goes on with it.
-                    jump.mJumpInfos[jumpId] |= JumpInfo.WasRequested;
+                    mJumpComponent.mJumpInfos[jumpId] |= JumpInfo.WasRequested;
                     mNotifier.NotifyInteractionPointReached();
                 }
                 break;
@@ -95,7 +101,7 @@ public class InteractiveTutorialSystem : Processor {
         if (condition) {
             mTutorial.SetState(mIndex, next);
             if (text != null) {
-                mScene.GetObject<Narrative>().SetContents(NarrativeIcon.None, text);
+                mNarrative.SetContents(NarrativeIcon.None, text);
             }
         }
         return condition;
@@ -125,10 +131,9 @@ public class InteractiveTutorialSystem : Processor {
 
     // How far ahead the obstacle with this IndexComponent value is, or NaN while there is none.
     private float Distance(int obstacle) {
-        var indices = mScene.GetComponent<IndexComponent>();
-        for (var i = new ComponentManager<IndexComponent>.Index(0); i < indices.GetComponentCount(); ++i) {
-            if (indices.mIndices[i.Id] == obstacle) {
-                return Ahead(mPositions.mPositions[mPositions.GetComponentIndex(indices.GetOwner(i)).Id].x);
+        for (var i = new ComponentManager<IndexComponent>.Index(0); i < mIndexComponent.GetComponentCount(); ++i) {
+            if (mIndexComponent.mIndices[i.Id] == obstacle) {
+                return Ahead(mPositionComponent.mPositions[mPositionComponent.GetComponentIndex(mIndexComponent.GetOwner(i)).Id].x);
             }
         }
         return float.NaN;

@@ -12,9 +12,7 @@ public class SkinUnlockedPopup : MonoBehaviour {
     private Text mSkinName;
 
     private void OnEnable() {
-        if (SkinState.PendingSkin != null) {
-            mSkinName.text = SkinState.PendingSkin.ToString();
-        }
+        mSkinName.text = SkinState.PendingSkin.ToString();
     }
 
     public void OnCloseButtonClicked() {

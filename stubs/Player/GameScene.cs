@@ -89,7 +89,8 @@ public static class GameScene {
 		return Set(Add<Factory>("Factory"), "mPrefabs", CreatePrefabs(), "mSkins", CreateSkins(), "mParentNode", Create("Entities").transform);
 	}
 
-	// One object per Popup value, named as the scripts (RestoreSuccessful: RestorePopup), hidden.
+	// One object per Popup value, named as the scripts (RestoreSuccessful: RestorePopup), hidden,
+	// each with a background image over the whole 1080 x 1920 screen that catches the touches.
 	private static GameObject[] CreatePopups() {
 		Popups = Array.ConvertAll((Popup[])Enum.GetValues(typeof(Popup)), popup => {
 			var name = (popup == Popup.RestoreSuccessful ? "Restore" : popup.ToString()) + "Popup";
@@ -106,6 +107,10 @@ public static class GameScene {
 		var skinUnlocked = Popups[(int)Popup.SkinUnlocked];
 		Set(skinUnlocked.GetComponent<SkinUnlockedPopup>(), "mSkinName", Child<Text>(skinUnlocked, "SkinName"));
 		foreach (var popup in Popups) {
+			var background = (RectTransform)CreateChild(popup, "Background", typeof(RectTransform)).transform;
+			background.sizeDelta = new Vector2(1080, 1920);
+			background.localPosition = new Vector2(540, 960);
+			background.gameObject.AddComponent<Image>();
 			popup.SetActive(false);
 		}
 		return Popups;

@@ -93,7 +93,7 @@ public static class Program {
 		}
 		var popups = GameScene.Popups.Where(popup => popup.activeSelf).Select(popup => {
 			var text = popup.GetComponentInChildren<Text>();
-			var fill = popup.GetComponentInChildren<Image>();
+			var fill = popup.transform.Find("CountdownFill")?.GetComponent<Image>();
 			var close = popup.transform.Find("CloseButton");
 			return popup.name.Replace("Popup", "") + (text != null ? " " + text.text : "") + (fill != null ? $"s, fill {fill.fillAmount:0.00}" : "") +
 				(close != null && close.gameObject.activeSelf ? ", close button" : "");

@@ -15,7 +15,7 @@ public class SpriteRenderer : Component {
     public Color color { get; set; } = Color.white;
     public Sprite sprite { get; set; }
 
-    internal override void CopyFrom(Component source, Func<Object, Object> remap) {
+    internal override void CopyFrom(Component source) {
         var from = (SpriteRenderer)source;
         enabled = from.enabled;
         color = from.color;
@@ -49,12 +49,6 @@ public class AudioSource : Behaviour {
         if (clip != null) {
             OnPlayed?.Invoke(this, clip);
         }
-    }
-
-    internal override void CopyFrom(Component source, Func<Object, Object> remap) {
-        var from = (AudioSource)source;
-        clip = from.clip;
-        loop = from.loop;
     }
 }
 
@@ -95,7 +89,7 @@ public class Animator : Behaviour {
         }
     }
 
-    internal override void CopyFrom(Component source, Func<Object, Object> remap) {
+    internal override void CopyFrom(Component source) {
         var from = (Animator)source;
         mIntegers = new Dictionary<string, int>(from.mIntegers);
         mClipEvents = new Dictionary<string, (float, string)>(from.mClipEvents);
@@ -148,5 +142,5 @@ public class CircleCollider2D : Collider2D {
         }
     }
 
-    internal override void CopyFrom(Component source, Func<Object, Object> remap) => radius = ((CircleCollider2D)source).radius;
+    internal override void CopyFrom(Component source) => radius = ((CircleCollider2D)source).radius;
 }

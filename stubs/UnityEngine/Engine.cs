@@ -12,7 +12,7 @@ public static class Engine {
     internal static readonly List<Behaviour> smBehaviours = new List<Behaviour>();
     private static readonly List<Behaviour> smPendingLoad = new List<Behaviour>();
     private static readonly Dictionary<(Type, string), MethodInfo> smMessages = new Dictionary<(Type, string), MethodInfo>();
-    private static bool smLoading, smResetting;
+    private static bool smLoading;
     internal static int smFrame;
 
     // Stand-in only: one frame: time, Start, Update, coroutines, clip events, triggers, OnGUI, end of frame, input cleared.
@@ -70,16 +70,11 @@ public static class Engine {
 
     // Stand-in only, for tests: destroys every scene object, stops coroutines, zeroes time and input.
     public static void Reset() {
-        smResetting = true;
-        try {
-            Coroutines.StopAll(null);
-            foreach (GameObject gameObject in smObjects.ToArray()) {
-                if (!gameObject.mDestroyed && gameObject.transform.parent == null && !gameObject.IsAsset) {
-                    DestroyGameObject(gameObject);
-                }
+        Coroutines.StopAll(null);
+        foreach (GameObject gameObject in smObjects.ToArray()) {
+            if (!gameObject.mDestroyed && gameObject.transform.parent == null && !gameObject.IsAsset) {
+                DestroyGameObject(gameObject);
             }
-        } finally {
-            smResetting = false;
         }
         smLoading = false;
         smPendingLoad.Clear();
@@ -191,11 +186,7 @@ public static class Engine {
             }
             smMessages[(type, message)] = method;
         }
-        try {
-            method?.Invoke(behaviour, BindingFlags.DoNotWrapExceptions, null, args, null);
-        } catch (Exception e) when (smResetting) {
-            Console.WriteLine("Ignored during Engine.Reset: " + e.Message);
-        }
+        method?.Invoke(behaviour, BindingFlags.DoNotWrapExceptions, null, args, null);
     }
 }
 
@@ -238,7 +229,7 @@ internal static class Coroutines {
         return coroutine;
     }
 
-    // Runs a coroutine up to its next wait; a yielded IEnumerator runs as a coroutine of its own that this one waits on.
+    // Runs a coroutine up to its next wait.
     private static void Advance(Coroutine coroutine) {
         while (!coroutine.mDone) {
             bool moved;
@@ -261,9 +252,6 @@ internal static class Coroutines {
                 return;
             }
             object wait = coroutine.mRoutine.Current;
-            if (wait is IEnumerator nested) {
-                wait = Start(coroutine.mOwner, nested);
-            }
             if (wait is Coroutine other && other.mDone) {
                 continue;
             }

@@ -9,7 +9,7 @@ namespace UnityEngine;
 public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
 public struct Touch {
-    public int fingerId { get; set; }
+    public int fingerId { get; }
     public Vector2 position { get; set; }
     public TouchPhase phase { get; set; }
 }
@@ -31,9 +31,8 @@ public static class Input {
 }
 
 public static class Screen {
-    // Stand-in only: the setters.
-    public static float dpi { get; set; } = 160;
-    public static int width { get; set; } = 1080;
+    public static float dpi => 160;
+    public static int width => 1080;
 }
 
 public static class GUI {
@@ -80,7 +79,7 @@ public static class Debug {
 }
 
 public struct LayerMask {
-    private static readonly Dictionary<string, int> smLayers = new Dictionary<string, int> { ["Default"] = 0, ["UI"] = 5 };
+    private static readonly Dictionary<string, int> smLayers = new Dictionary<string, int>();
 
     public static int NameToLayer(string layerName) => smLayers.TryGetValue(layerName, out int layer) ? layer : smLayers[layerName] = smLayers.Count + 6;
 }

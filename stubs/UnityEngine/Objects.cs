@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 
 namespace UnityEngine;
 
@@ -37,10 +36,10 @@ public class Object {
     public override int GetHashCode() => mId;
 
     public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays = false) where T : Object =>
-        Clone(original, parent, worldPositionStays, null, default);
+        Clone(original, parent, null, default);
 
     public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object =>
-        Clone(original, parent, false, position, rotation);
+        Clone(original, parent, position, rotation);
 
     public static void Destroy(Object obj) {
         if (IsNull(obj)) {
@@ -55,8 +54,8 @@ public class Object {
         }
     }
 
-    // Copies the hierarchy of a game object (or of a component's object) with its components; references into it are remapped.
-    private static T Clone<T>(T original, Transform parent, bool worldPositionStays, Vector3? position, Quaternion rotation) where T : Object {
+    // Copies the hierarchy of a game object (or of a component's object) with its components.
+    private static T Clone<T>(T original, Transform parent, Vector3? position, Quaternion rotation) where T : Object {
         GameObject root = original as GameObject ?? (original as Component).gameObject;
         var map = new Dictionary<Object, Object>();
         var pairs = new List<(Component source, Component copy)>();
@@ -74,21 +73,17 @@ public class Object {
                 pairs.Add((component, copyComponent));
             }
         }
-        Func<Object, Object> remap = o => o is not null && map.TryGetValue(o, out Object mapped) ? mapped : o;
         foreach (var (source, copy) in pairs) {
             if (source is Behaviour behaviour) {
                 ((Behaviour)copy).mEnabled = behaviour.mEnabled;
             }
-            copy.CopyFrom(source, remap);
-            CopyFields(source, copy, remap);
+            copy.CopyFrom(source);
         }
         Transform rootCopy = (Transform)map[root.transform];
         rootCopy.SetParentRaw(parent);
         if (position.HasValue) {
             rootCopy.position = position.Value;
             rootCopy.rotation = rotation;
-        } else if (worldPositionStays) {
-            rootCopy.SetWorld(root.transform.position, root.transform.rotation, root.transform.lossyScale);
         }
         foreach (var (_, copy) in pairs) {
             if (copy is Behaviour behaviour) {
@@ -96,29 +91,6 @@ public class Object {
             }
         }
         return (T)map[original];
-    }
-
-    private static void CopyFields(Component source, Component copy, Func<Object, Object> remap) {
-        for (Type type = source.GetType(); type.Assembly != typeof(Object).Assembly; type = type.BaseType) {
-            foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
-                Type fieldType = field.FieldType;
-                if (!(field.IsPublic || field.IsDefined(typeof(SerializeField)))
-                        || !(fieldType.IsValueType || fieldType == typeof(string) || fieldType.IsArray || typeof(Object).IsAssignableFrom(fieldType))) {
-                    continue;
-                }
-                object value = field.GetValue(source);
-                if (value is Array array) {
-                    array = (Array)array.Clone();
-                    for (int i = 0; i < array.Length; i++) {
-                        if (array.GetValue(i) is Object element) {
-                            array.SetValue(remap(element), i);
-                        }
-                    }
-                    value = array;
-                }
-                field.SetValue(copy, value is Object o ? remap(o) : value);
-            }
-        }
     }
 }
 
@@ -132,7 +104,7 @@ public class Component : Object {
     public T GetComponentInChildren<T>() => mGameObject.GetComponentInChildren<T>();
     public T[] GetComponentsInChildren<T>() => mGameObject.GetComponentsInChildren<T>();
 
-    internal virtual void CopyFrom(Component source, Func<Object, Object> remap) { }
+    internal virtual void CopyFrom(Component source) { }
 }
 
 public class Behaviour : Component {
@@ -157,13 +129,7 @@ public sealed class GameObject : Object {
     internal readonly List<Component> mComponents = new List<Component>();
     internal bool mActiveSelf = true, mAssetMark;
 
-    public GameObject(string name, params Type[] components) : this(name, components.Contains(typeof(RectTransform))) {
-        foreach (Type type in components) {
-            if (type != typeof(RectTransform)) {
-                AddComponent(type);
-            }
-        }
-    }
+    public GameObject(string name, params Type[] components) : this(name, components.Contains(typeof(RectTransform))) { }
 
     internal GameObject(string name, bool rect) {
         this.name = name;
@@ -238,10 +204,7 @@ public class Transform : Component {
     public Quaternion localRotation { get; set; }
     public Vector3 localScale { get; set; } = new Vector3(1, 1, 1);
 
-    public Transform parent {
-        get => mParent;
-        set => SetParent(value);
-    }
+    public Transform parent => mParent;
 
     public int childCount => mChildren.Count;
 
@@ -249,16 +212,8 @@ public class Transform : Component {
 
     public Transform Find(string name) => mChildren.Find(child => child.name == name);
 
-    public void SetParent(Transform parent, bool worldPositionStays = true) {
-        if (ReferenceEquals(parent, mParent)) {
-            return;
-        }
-        Vector3 worldPosition = position, worldScale = lossyScale;
-        Quaternion worldRotation = rotation;
+    public void SetParent(Transform parent, bool worldPositionStays) {
         SetParentRaw(parent);
-        if (worldPositionStays) {
-            SetWorld(worldPosition, worldRotation, worldScale);
-        }
         Engine.RefreshTree(gameObject);
     }
 
@@ -266,12 +221,6 @@ public class Transform : Component {
         mParent?.mChildren.Remove(this);
         mParent = parent;
         parent?.mChildren.Add(this);
-    }
-
-    internal void SetWorld(Vector3 worldPosition, Quaternion worldRotation, Vector3 worldScale) {
-        position = worldPosition;
-        rotation = worldRotation;
-        localScale = mParent == null ? worldScale : Divide(worldScale, mParent.lossyScale);
     }
 
     public Vector3 position {
@@ -292,7 +241,7 @@ public class Transform : Component {
     private static Vector3 Divide(Vector3 a, Vector3 b) =>
         new Vector3(b.x == 0 ? 0 : a.x / b.x, b.y == 0 ? 0 : a.y / b.y, b.z == 0 ? 0 : a.z / b.z);
 
-    internal override void CopyFrom(Component source, Func<Object, Object> remap) {
+    internal override void CopyFrom(Component source) {
         var from = (Transform)source;
         localPosition = from.localPosition;
         localRotation = from.localRotation;
@@ -320,13 +269,5 @@ public class RectTransform : Transform {
         fourCorners[1] = new Vector3(r.x, r.y + r.height);
         fourCorners[2] = new Vector3(r.x + r.width, r.y + r.height);
         fourCorners[3] = new Vector3(r.x + r.width, r.y);
-    }
-
-    internal override void CopyFrom(Component source, Func<Object, Object> remap) {
-        base.CopyFrom(source, remap);
-        var from = (RectTransform)source;
-        anchorMin = from.anchorMin;
-        anchorMax = from.anchorMax;
-        sizeDelta = from.sizeDelta;
     }
 }

@@ -1,12 +1,22 @@
 // Stands in for the engine's event system and UI components.
-using System;
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.EventSystems {
     public class EventSystem {
         public static EventSystem current { get; } = new EventSystem();
 
-        public bool IsPointerOverGameObject(int pointerId) => false;
+        // Whether the touch with that finger id lies over a shown Image, as the engine's raycast of UI graphics
+        // finds it: the rect of the image's RectTransform around its position, in screen pixels.
+        public bool IsPointerOverGameObject(int pointerId) {
+            for (int i = 0; i < Input.touchCount; i++) {
+                Touch touch = Input.GetTouch(i);
+                if (touch.fingerId == pointerId && Engine.smBehaviours.Exists(b => b is UI.Image && b.mLive && b.transform is RectTransform r
+                        && r.rect.Contains(touch.position - (Vector2)r.position))) {
+                    return true;
+                }
+            }
+            return false;
+        }
     }
 
     public class PointerEventData {
@@ -22,17 +32,10 @@ namespace UnityEngine.UI {
     public class Image : Behaviour {
         public Sprite sprite { get; set; }
         public float fillAmount { get; set; } = 1;
-
-        internal override void CopyFrom(Component source, Func<Object, Object> remap) {
-            sprite = ((Image)source).sprite;
-            fillAmount = ((Image)source).fillAmount;
-        }
     }
 
     public class Text : Behaviour {
         public string text { get; set; } = "";
-
-        internal override void CopyFrom(Component source, Func<Object, Object> remap) => text = ((Text)source).text;
     }
 
     public class ScrollRect : Behaviour, IBeginDragHandler, IDragHandler, IEndDragHandler {
@@ -54,7 +57,5 @@ namespace UnityEngine.UI {
         public void OnBeginDrag(PointerEventData eventData) { }
         public void OnDrag(PointerEventData eventData) => SetContentX(content.localPosition.x + eventData.delta.x);
         public void OnEndDrag(PointerEventData eventData) { }
-
-        internal override void CopyFrom(Component source, Func<Object, Object> remap) => content = (RectTransform)remap(((ScrollRect)source).content);
     }
 }

@@ -239,7 +239,7 @@ public class PlayTests : SceneTest {
     [Fact]
     public void AFullRingCompletesTheLevelAndTheNextWaits() {
         StartLevel(1);
-        Commands.Wait(60);
+        Commands.Wait(30);
         FillRing();
         Assert.Equal(0, Scene.GetComponent<MovementComponent>().GetComponentCount().Id);
         Assert.InRange(GameScene.Find("Entities").GetComponentInChildren<Animator>().GetInteger("LevelCompleted"), 1, 8);
