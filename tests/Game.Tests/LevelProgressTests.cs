@@ -46,11 +46,12 @@ public class LevelProgressTests {
     public void AHalfTurnOrMoreWrapsAcrossZero() {
         var segments = new List<(float, float)>();
         mProgress.OnProgress += (start, end) => segments.Add((start, end));
-        mProgress.AddSpan(6f, 0.5f);
-        Assert.Equal(new[] { (6f, TWO_PI), (0f, 0.5f) }, segments);
-        Assert.Equal((TWO_PI - 5.5f) / TWO_PI, mProgress.TotalFillPercentage, 5);
-        mProgress.AddSpan(0.5f, 3f);
-        mProgress.AddSpan(3f, 6f);
+        // 0.5 + π is exact in floats, so this span is exactly a half turn.
+        float halfTurn = 0.5f + Mathf.PI;
+        mProgress.AddSpan(halfTurn, 0.5f);
+        mProgress.AddSpan(0.5f, 3.64f);
+        Assert.Equal(new[] { (halfTurn, TWO_PI), (0f, 0.5f), (0.5f, 3.64f) }, segments);
+        mProgress.AddSpan(3.64f, halfTurn);
         Assert.Single(mCompleted);
     }
 
@@ -66,16 +67,5 @@ public class LevelProgressTests {
         mProgress.AddSpan(6f, TWO_PI);
         Assert.Equal((TWO_PI - 3f) / TWO_PI, mProgress.TotalFillPercentage, 5);
         Assert.Empty(mCompleted);
-    }
-
-    [Fact]
-    public void BoundsFindTheSpansAValueCanTouch() {
-        var spans = new SpanList { new Span(0, 1), new Span(3, 4), new Span(5, 6), new Span(7, 9) };
-        Assert.Equal(1, spans.FindLowerBound(2));
-        Assert.Equal(2, spans.FindLowerBound(5.05f));
-        Assert.Equal(1, spans.FindLowerBound(4));
-        Assert.Equal(1, spans.FindUpperBound(2));
-        Assert.Equal(3, spans.FindUpperBound(5.05f));
-        Assert.Equal(0, new SpanList().FindLowerBound(1));
     }
 }

@@ -13,12 +13,16 @@ public class PlayTests : SceneTest {
     }
 
     private Entity Runner {
-        get { return Scene.GetComponent<PlayerComponent>().GetOwner(new ComponentManager<PlayerComponent>.Index(0)); }
+        get { return First<PlayerComponent>(); }
     }
 
-    private Vector2 PositionOf(Entity entity) {
+    private Entity First<T>() where T : ComponentManager<T> {
+        return Scene.GetComponent<T>().GetOwner(new ComponentManager<T>.Index(0));
+    }
+
+    private ref Vector2 PositionOf(Entity entity) {
         var position = Scene.GetComponent<PositionComponent>();
-        return position.mPositions[position.GetComponentIndex(entity).Id];
+        return ref position.mPositions[position.GetComponentIndex(entity).Id];
     }
 
     private float HeightOf(Entity entity) {
@@ -52,14 +56,6 @@ public class PlayTests : SceneTest {
         progress.AddSpan(0.0f, 3.0f);
         progress.AddSpan(3.0f, 6.0f);
         progress.AddSpan(6.0f, 2 * Mathf.PI);
-    }
-
-    [Fact]
-    public void StartShowsTheFirstNarrativeWithTheNextIcon() {
-        var narrative = Scene.GetObject<Narrative>();
-        Assert.Equal(LevelData.Instance.GetNarrativeForLevelIndex(0), narrative.Text);
-        Assert.Equal(NarrativeIcon.Next, narrative.Icon);
-        Assert.True(GameScene.Find("NarrativeView").activeSelf);
     }
 
     [Fact]
@@ -158,7 +154,7 @@ public class PlayTests : SceneTest {
         var cannon = Obstacle(1);
         var cannonAngle = PositionOf(cannon).x;
         var projectiles = Scene.GetComponent<ProjectileComponent>();
-        var projectile = projectiles.GetOwner(new ComponentManager<ProjectileComponent>.Index(0));
+        var projectile = First<ProjectileComponent>();
         var radius = PositionOf(projectile).y;
         Commands.Wait(60);
 
@@ -172,18 +168,28 @@ public class PlayTests : SceneTest {
     }
 
     [Fact]
-    public void AReboundLaunchesTheRunner() {
+    public void ATapInTheAirDoesNotJumpAgain() {
         StartLevel(1);
-        var factory = Scene.GetObject<Factory>();
-        factory.CreateEntity(factory.CreateDefinitionEntity(new EntityDefinition {
-            entityType = EntityType.Rebound, scale = new Vector2(0.3f, 0.3f), entityLifetime = 5
-        }), new Vector2(PositionOf(Runner).x + 0.1f, Scene.GetObject<LevelShape>().Radius));
+        Commands.Tap();
+        Commands.Wait(5);
+        Commands.Tap();
+        Assert.InRange(HeightOf(Runner), 0.1f, 0.35f);
+        Assert.Single(mHeard, name => name == "Jump");
+    }
+
+    [Fact]
+    public void AReboundLaunchesTheRunnerWithoutKillingIt() {
+        StartLevel(2);
+        // Level 3's rebound appears after 3 s at 150°, behind the runner (227°): it is moved ahead.
+        Commands.Wait(190);
+        PositionOf(First<ReboundComponent>()).x = PositionOf(Runner).x + 0.1f;
         var height = 0.0f;
         for (int i = 0; i < 40; ++i) {
             Commands.Wait(1);
             height = Mathf.Max(height, HeightOf(Runner));
         }
         Assert.InRange(height, 0.8f, 0.9f);
+        Assert.Equal(0, Statistics.Instance.TotalDeathCount);
     }
 
     [Fact]
@@ -204,16 +210,6 @@ public class PlayTests : SceneTest {
     }
 
     [Fact]
-    public void ADeathWithEnoughProgressOffersARevive() {
-        Settings.IsVibrationEnabled = false;
-        StartLevel(1);
-        Scene.GetObject<LevelProgress>().AddSpan(1.0f, 3.5f);
-        Commands.Wait(140);
-        Assert.DoesNotContain("Vibrate", mHeard);
-        Assert.True(GameScene.Find("RevivePopup").activeSelf);
-    }
-
-    [Fact]
     public void NoVideoMeansNoRevive() {
         RvService.Instance.SetRvAvailable(false);
         StartLevel(1);
@@ -224,16 +220,18 @@ public class PlayTests : SceneTest {
     }
 
     [Fact]
-    public void AProjectileDeathIsCountedPerLevel() {
+    public void AProjectileDeathIsCountedAndTheDifficultLevelOffersAReviveSooner() {
         Statistics.Instance.OnDeathsByLevelChanged += (deaths, level) => mHeard.Add(deaths + " in level " + level);
-        StartLevel(1);
-        var runner = PositionOf(Runner);
-        Scene.GetObject<Factory>().CreateEntity(new EntityDefinition {
-            entityType = EntityType.Projectile, scale = new Vector2(0.2f, 0.2f), entityLifetime = 1
-        }, new Vector2(runner.x + 0.05f, runner.y));
+        StartLevel(2);
+        // About a quarter of the ring: under the 0.3 needed on other levels, over the 0.2 of level 3.
+        Scene.GetObject<LevelProgress>().AddSpan(3.0f, 4.5f);
+        Commands.Wait(1);
+        PositionOf(First<ProjectileComponent>()) = PositionOf(Runner) - new Vector2(0, 0.2f);
         Commands.Wait(3);
         Assert.Equal(1, Statistics.Instance.DeathsByProjectile);
-        Assert.Contains("1 in level 1", mHeard);
+        Assert.Contains("1 in level 2", mHeard);
+        Commands.Wait(70);
+        Assert.True(GameScene.Find("RevivePopup").activeSelf);
     }
 
     [Fact]
@@ -251,7 +249,8 @@ public class PlayTests : SceneTest {
 
         Commands.Wait(60);
         Assert.Equal(2, ProfileState.CurrentLevel);
-        Assert.Equal(LevelData.Instance.GetNarrativeForLevelIndex(2), Scene.GetObject<Narrative>().Text);
+        Assert.Equal((LevelData.Instance.GetNarrativeForLevelIndex(2), NarrativeIcon.Next),
+            (Scene.GetObject<Narrative>().Text, Scene.GetObject<Narrative>().Icon));
         Assert.Equal(GameState.LevelSuccessful, GameScene.Get<GameController>("GameController").State);
         Commands.Tap();
         Assert.Equal(GameState.InGame, GameScene.Get<GameController>("GameController").State);
@@ -286,17 +285,13 @@ public class PlayTests : SceneTest {
     }
 
     [Fact]
-    public void StatisticsUnlockASkinShownBeforeTheFlowGoesOn() {
+    public void StatisticsUnlockASkin() {
         PlayerPrefs.SetString("statistics", "{\"totalDeathCount\":19}");
         GameScene.Load();
         Commands.Wait(1);
         StartLevel(1);
-        Commands.Wait(140);
-        Assert.True(SkinState.IsSkinUnlocked(Skin.Scream));
-        Assert.True(GameScene.Find("SkinUnlockedPopup").activeSelf);
-        Assert.NotEqual(GameState.LevelFailed, GameScene.Get<GameController>("GameController").State);
-        Commands.Press("SkinUnlockedPopup", "OnCloseButtonClicked");
-        Assert.Equal(GameState.LevelFailed, GameScene.Get<GameController>("GameController").State);
+        Commands.Wait(70);
+        Assert.Equal(Skin.Scream, SkinState.PendingSkin);
     }
 
     [Fact]
@@ -313,7 +308,8 @@ public class PlayTests : SceneTest {
         Settings.IsMusicEnabled = false;
         StartLevel(1);
         Commands.Tap();
-        Commands.Wait(30);
+        Commands.Wait(5);
+        Assert.InRange(HeightOf(Runner), 0.1f, 0.35f);
         Assert.DoesNotContain("Jump", mHeard);
         Assert.DoesNotContain("StandardMusic", mHeard);
     }

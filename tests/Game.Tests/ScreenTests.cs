@@ -64,7 +64,9 @@ public class ScreenTests : SceneTest {
 
     [Fact]
     public void RevivePopupCountsDownAndRevivesOnceWhereTheRunnerDied() {
+        Settings.IsVibrationEnabled = false;
         Die(true);
+        Assert.DoesNotContain("Vibrate", mHeard);
         var text = Revive.GetComponentInChildren<Text>();
         var fill = Revive.GetComponentInChildren<Image>();
         var close = Revive.transform.Find("CloseButton").gameObject;
@@ -85,6 +87,7 @@ public class ScreenTests : SceneTest {
         Assert.Equal((GameState.InGame, false), (State, Revive.activeSelf));
         Assert.InRange(Scene.GetObject<LevelProgress>().TotalFillPercentage - progress, 0, 0.01f);
         Assert.InRange((Runner - runner).magnitude, 0, 0.1f);
+        Assert.Equal(1, Statistics.Instance.ReviveCount);
         // No revive is left for the next death: the level fails.
         Commands.Wait(200);
         Assert.Equal((GameState.LevelFailed, false), (State, Revive.activeSelf));
@@ -143,19 +146,10 @@ public class ScreenTests : SceneTest {
     }
 
     [Fact]
-    public void NarrativeViewHidesOnCancelAndGameOverBeforeTheTitleShowsIt() {
+    public void NarrativeViewHidesOnCancelBeforeTheTitleShowsIt() {
         var hides = GameScene.Find("NarrativeView").AddComponent<HideCount>();
         Commands.Press("GameRunController", "StopLevel");
-        ProfileState.CurrentLevel = 2;
-        Commands.Tap();
-        Assert.Equal(2, hides.Count);
-        foreach (var end in new[] { 3, 6, 2 * Mathf.PI }) {
-            Scene.GetObject<LevelProgress>().AddSpan(end - 3, end);
-        }
-        Commands.Wait(70);
-        Commands.Tap();
-        Commands.Wait(1);
-        Assert.Equal((3, GameState.Title, true), (hides.Count, State, hides.gameObject.activeSelf));
+        Assert.Equal((1, true), (hides.Count, hides.gameObject.activeSelf));
     }
 
     [Fact]

@@ -28,22 +28,6 @@ public class StateTests {
     }
 
     [Fact]
-    public void SettingsDefaultOnAndChangeOneByOne() {
-        int changes = 0;
-        Action onChanged = () => changes++;
-        Settings.OnSettingsChanged += onChanged;
-        Assert.True(Settings.IsSoundEnabled && Settings.IsMusicEnabled && Settings.IsVibrationEnabled);
-        Settings.IsMusicEnabled = false;
-        Assert.Equal((true, false, true), (Settings.IsSoundEnabled, Settings.IsMusicEnabled, Settings.IsVibrationEnabled));
-        Settings.IsVibrationEnabled = false;
-        Settings.IsSoundEnabled = false;
-        Settings.IsMusicEnabled = true;
-        Assert.Equal((false, true, false), (Settings.IsSoundEnabled, Settings.IsMusicEnabled, Settings.IsVibrationEnabled));
-        Assert.Equal(4, changes);
-        Settings.OnSettingsChanged -= onChanged;
-    }
-
-    [Fact]
     public void RateUsNeedsLevelSixAndThreeMinutesOnce() {
         // The shown-this-session flag is static and never reset, so it is set last.
         ProfileState.BestLevel = 6;

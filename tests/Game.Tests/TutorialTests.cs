@@ -7,9 +7,12 @@ using State = InteractiveTutorialComponent.State;
 /// </summary>
 public class TutorialTests : SceneTest {
     [Fact]
-    public void TapAtTheFreezeJumpsTheFirstObstacle() {
+    public void OnlyTheTapAtTheFreezeJumpsTheFirstObstacle() {
         Commands.Tap();
-        Commands.Wait(70);
+        Commands.Wait(30);
+        // Taps before the freeze and past the obstacle do not jump.
+        Commands.Tap();
+        Commands.Wait(38);
         var frozenAt = RunnerDegrees();
         Commands.Wait(30);
         Assert.Equal((frozenAt, "Tap to jump!"), (RunnerDegrees(), Narrative()));
@@ -17,6 +20,8 @@ public class TutorialTests : SceneTest {
         Commands.Wait(40);
         // Past the triangle at 350°; a runner that did not jump would lie dead before it.
         Assert.InRange(RunnerDegrees(), 10.0f, 90.0f);
+        Commands.Tap();
+        Assert.Single(mHeard, name => name == "Jump");
     }
 
     [Fact]
