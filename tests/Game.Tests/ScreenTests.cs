@@ -49,6 +49,16 @@ public class ScreenTests : SceneTest {
         Assert.True(runner != Runner);
     }
 
+    [Fact]
+    public void ATapOnAnOpenPopupDoesNotStartTheLevel() {
+        Commands.Press("PopupManager", "OpenPopup", "Credits");
+        Commands.Tap();
+        Assert.Equal(GameState.Title, State);
+        Commands.Press("CreditsPopup", "OnCloseButtonClicked");
+        Commands.Tap();
+        Assert.Equal(GameState.InGame, State);
+    }
+
     [Theory]
     [InlineData(Popup.Credits, "creditsPopup")]
     [InlineData(Popup.Tutorial, "tutorialPopup")]
