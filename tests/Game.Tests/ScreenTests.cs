@@ -78,7 +78,7 @@ public class ScreenTests : SceneTest {
         Die(true);
         Assert.DoesNotContain("Vibrate", mHeard);
         var text = Revive.GetComponentInChildren<Text>();
-        var fill = Revive.GetComponentInChildren<Image>();
+        var fill = Revive.transform.Find("CountdownFill").GetComponent<Image>();
         var close = Revive.transform.Find("CloseButton").gameObject;
         Assert.Equal(("5", 1f, false), (text.text, fill.fillAmount, close.activeSelf));
         Commands.Wait(29);
