@@ -180,11 +180,10 @@ public class PlayTests : SceneTest {
     [Fact]
     public void AReboundLaunchesTheRunnerWithoutKillingIt() {
         StartLevel(2);
-        // Level 3's rebound appears after 3 s at 150°, behind the runner (227°): it is moved ahead.
-        Commands.Wait(190);
-        PositionOf(First<ReboundComponent>()).x = PositionOf(Runner).x + 0.1f;
+        // Level 3's rebound appears after 1 s at 150°, which the runner reaches after about 2.4 s.
+        Commands.Wait(120);
         var height = 0.0f;
-        for (int i = 0; i < 40; ++i) {
+        for (int i = 0; i < 70; ++i) {
             Commands.Wait(1);
             height = Mathf.Max(height, HeightOf(Runner));
         }
