@@ -77,6 +77,8 @@ public class GameRunController : MonoBehaviour {
         RevivePopup.OnReviveResult -= OnReviveResult;
         var kill = mScene.GetSystem<KillSystem>();
         kill.OnPlayerKilled -= OnPlayerKilled;
+        PopupManager.Instance.OnPopupOpened -= OnPopupOpened;
+        PopupManager.Instance.OnAllPopupsClosed -= OnAllPopupsClosed;
     }
 
     /// <summary>

@@ -107,6 +107,9 @@ public class LevelProgress {
     
     public LevelProgress(SpanList spanList) {
         mSpans = spanList;
+        foreach (var span in mSpans) {
+            mTotalFill += span.Size;
+        }
     }
     
     public void Reset() {

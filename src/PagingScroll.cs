@@ -61,9 +61,9 @@ public class PagingScroll : MonoBehaviour, IBeginDragHandler, IDragHandler, IEnd
             pageIndex = Mathf.Max(pageIndex - 1, 0);
         }
 
-        // Normalized position of the target page: page 2 of 5 gives 2/4 = 0.5. With a single page
-        // this divides by zero.
-        mSnapTargetPosition = pageIndex / (float)(GetPageCount() - 1);
+        // Normalized position of the target page: page 2 of 5 gives 2/4 = 0.5. A single page stays
+        // at 0.
+        mSnapTargetPosition = GetPageCount() > 1 ? pageIndex / (float)(GetPageCount() - 1) : 0f;
         CurrentPage = pageIndex;
     }
 

@@ -40,6 +40,10 @@ public class LevelProgressTests {
         // One span 0..5 now: a repeat inside it adds nothing.
         mProgress.AddSpan(2f, 4f);
         Assert.Equal(5f / TWO_PI, mProgress.TotalFillPercentage, 5);
+        // Spans given at construction count from the start.
+        var given = new LevelProgress(new SpanList { new Span(0f, 3f) });
+        given.AddSpan(2f, 4f);
+        Assert.Equal(4f / TWO_PI, given.TotalFillPercentage, 5);
     }
 
     [Fact]

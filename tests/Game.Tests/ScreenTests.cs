@@ -178,6 +178,13 @@ public class ScreenTests : SceneTest {
         Assert.Equal(-3000, content.localPosition.x, 0);
         Commands.Drag("SkinsPage", 300, 300);
         Assert.Equal(new[] { 1, 2, 3, 2 }, pages);
+        // Left with one page, a release snaps back to it.
+        while (content.childCount > 1) {
+            content.GetChild(1).SetParent(null, false);
+        }
+        Commands.Drag("SkinsPage", 300);
+        Commands.Wait(120);
+        Assert.Equal(0, content.localPosition.x, 0);
     }
 }
 
