@@ -17,34 +17,34 @@ public class Factory : MonoBehaviour
     /// </summary>
     readonly List<Type[]> COMPONENTS_PER_ENTITY_TYPE = new List<Type[]>
     {
-        // Enemy
+        // Triangle
         new Type[] { typeof(PositionComponent), typeof(FacingComponent),
                      typeof(ColliderComponent),
                      typeof(ReappearanceComponent), typeof(KillComponent), typeof(IndexComponent) },
 
-        //NPC
+        // Circle
         new Type[] { typeof(PositionComponent), typeof(MovementComponent),
                      typeof(PhysicsComponent), typeof(FacingComponent),
                      typeof(ColliderComponent), typeof(JumpComponent),
                      typeof(NpcInputComponent), typeof(KillComponent), typeof(IndexComponent) },
 
-        //Cart
+        // Rectangle
         new Type[] { typeof(PositionComponent), typeof(MovementComponent),
                      typeof(FacingComponent), typeof(ColliderComponent), typeof(KillComponent), typeof(IndexComponent) },
 
-         //Cannon
+        // Cannon
         new Type[] { typeof(PositionComponent), typeof(MovementComponent), typeof(FacingComponent),
                      typeof(ColliderComponent), typeof(KillComponent), typeof(ProjectileSpawnerComponent), typeof(IndexComponent) },
 
-        // Cannonball
+        // Projectile
         new Type[] { typeof(PositionComponent), typeof(FacingComponent), typeof(ProjectileComponent),
                      typeof(ColliderComponent), typeof(KillComponent), typeof(EntityLifetimeComponent) },
 
-        //Arrow cabinet
+        // PerimeterCannon
         new Type[] { typeof(PositionComponent), typeof(MovementComponent), typeof(FacingComponent),
                      typeof(ColliderComponent), typeof(KillComponent), typeof(ProjectileSpawnerComponent), typeof(IndexComponent) },
 
-        // Spike
+        // Rebound
         new Type[] { typeof(PositionComponent), typeof(FacingComponent),
                      typeof(ColliderComponent),
                      typeof(ReappearanceComponent), typeof(ReboundComponent) }
@@ -232,7 +232,7 @@ public class Factory : MonoBehaviour
     /// Same as the definition-based overload, but it also links reappearing entities back to their
     /// definition entity so they can be spawned again.
     /// </summary>
-    public Entity CreateEntity(Entity definitionEntity, UnityEngine.Vector2 position)
+    public Entity CreateEntity(Entity definitionEntity, Vector2 position)
     {
         EntityDefinitionComponent definitionComponent = mScene.GetComponent<EntityDefinitionComponent>();
         ComponentManager<EntityDefinitionComponent>.Index definitionIndex = definitionComponent.GetComponentIndex(definitionEntity);
@@ -260,7 +260,7 @@ public class Factory : MonoBehaviour
     /// Only components present in the type's row get values. Every optional lookup below is skipped
     /// when the type lacks that component.
     /// </summary>
-    public Entity CreateEntity(EntityDefinition entityDefinition, UnityEngine.Vector2 position)
+    public Entity CreateEntity(EntityDefinition entityDefinition, Vector2 position)
     {
         Entity entity = EntityUtils.CreateEntityWithComponents(mScene, COMPONENTS_PER_ENTITY_TYPE[(int)entityDefinition.entityType]);
 
@@ -398,7 +398,6 @@ public class Factory : MonoBehaviour
         positionComponent.mTransforms[tutorialPlayerPositionIndex.Id] = playerGameObject.transform;
         positionComponent.mPositions[tutorialPlayerPositionIndex.Id] = CalculateGroundPosition(angle);
 
-        // Remove unused components
         Destroy(playerGameObject.GetComponentInChildren<Trail>());
         // The tutorial copy has no use for the trail and dust particles, so they are removed from
         // the instantiated player.
@@ -437,16 +436,15 @@ public class Factory : MonoBehaviour
         }
 
         PositionComponent positionComponent = mScene.GetComponent<PositionComponent>();
-        ComponentManager<PositionComponent>.Index tutorialPlayerPositionIndex =
+        ComponentManager<PositionComponent>.Index positionIndex =
             positionComponent.GetComponentIndex(entity);
 
-        // Index 0 is the first row in COMPONENTS_PER_ENTITY_TYPE, which is commented as Enemy.
-        // Only position and facing are added, so the obstacle is visual only.
-        GameObject gameObject = Instantiate(mPrefabs.Entities[0], mParentNode, false);
+        // A triangle's prefab. Only position and facing are added, so the obstacle is visual only.
+        GameObject gameObject = Instantiate(mPrefabs.Entities[(int)EntityType.Triangle], mParentNode, false);
         gameObject.transform.localScale = scale;
 
-        positionComponent.mTransforms[tutorialPlayerPositionIndex.Id] = gameObject.transform;
-        positionComponent.mPositions[tutorialPlayerPositionIndex.Id] = CalculateGroundPosition(angle);
+        positionComponent.mTransforms[positionIndex.Id] = gameObject.transform;
+        positionComponent.mPositions[positionIndex.Id] = CalculateGroundPosition(angle);
 
         TutorialUtils.MoveGameObjectsToLayer(gameObject.transform, LayerMask.NameToLayer("TutorialElements"));
 
