@@ -203,8 +203,8 @@ public class GameRunController : MonoBehaviour {
             stepSoundSystem.RunFrame();
             
             if (mIsAwaitingUserInteraction) {
-                var user = mScene.GetSystem<InputSystem>();
-                user.RunFrame();
+                var inputSystem = mScene.GetSystem<InputSystem>();
+                inputSystem.RunFrame();
                 var interactiveTutorial = mScene.GetSystem<InteractiveTutorialSystem>();
                 interactiveTutorial.RunFrame();
             }

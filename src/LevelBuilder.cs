@@ -44,9 +44,9 @@ public struct LevelBuilder
         // The angle is not wrapped here, so it can go past 2π.
         positionComponent.mPositions[positionIndex.Id].x = playerPosition + Mathf.Deg2Rad * 80.0f;
 
-        Entity interactiveTutorialId = mScene.GetEntityManager().CreateEntity();
+        Entity interactiveTutorialEntity = mScene.GetEntityManager().CreateEntity();
         InteractiveTutorialComponent interactiveTutorial = mScene.GetComponent<InteractiveTutorialComponent>();
-        interactiveTutorial.CreateComponent(interactiveTutorialId);
+        interactiveTutorial.CreateComponent(interactiveTutorialEntity);
     }
 
     void SpawnPlayer(float playerPosition, Player playerInfo)

@@ -7,19 +7,19 @@ public static class ReviveConfig {
 
 	// Progress percentage is stored as a number from 0 to 100
 	public static float GetMinimumScoreForRevive() {
-		int optionId = -1;
+		int optionIndex = -1;
 		if (mCurrentOptionId != null) {
-			optionId = Array.FindIndex(mReviveSettings.options, 
+			optionIndex = Array.FindIndex(mReviveSettings.options, 
 				(ReviveOption reviveOption) => reviveOption.optionId == mCurrentOptionId);
 		}
 
-		if (optionId == -1) {
-			optionId = Array.FindIndex(mReviveSettings.options, 
+		if (optionIndex == -1) {
+			optionIndex = Array.FindIndex(mReviveSettings.options, 
 				(ReviveOption reviveOption) => reviveOption.optionId == mReviveSettings.defaultOption);
 		}
 		
 		// Converts the stored 0 to 100 value to a 0 to 1 fraction, e.g. 40 becomes 0.4.
-		return mReviveSettings.options[optionId].minimumScoreForRevive / 100f;
+		return mReviveSettings.options[optionIndex].minimumScoreForRevive / 100f;
 	}
 
 	public static void SetReviveSettings(ReviveSettings reviveSettings) {
