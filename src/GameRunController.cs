@@ -171,9 +171,7 @@ public class GameRunController : MonoBehaviour {
     /// example, 90 degrees gives x ≈ 1.571.
     /// </summary>
     private Vector2 PositionFromAngle(float angle) {
-        var angleRadians = angle * Mathf.Deg2Rad;
-        var position = new Vector2(angleRadians, mLevelShape.Radius);
-        return position;
+        return new Vector2(angle * Mathf.Deg2Rad, mLevelShape.Radius);
     }
 
     private void OnEntityJumped(Entity entity) {

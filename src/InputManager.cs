@@ -80,10 +80,9 @@ public class InputManager : MonoBehaviour
 
 	bool IsInputBegin()
 	{
-		//calculate is input was beggining click or touch
-		bool inputBeggining = Input.touchCount > 0 && Input.GetTouch(0).phase == TouchPhase.Began &&
-								!EventSystem.current.IsPointerOverGameObject(Input.GetTouch(0).fingerId);
-		return inputBeggining;
+		// Whether a click or touch began this frame, not over UI.
+		return Input.touchCount > 0 && Input.GetTouch(0).phase == TouchPhase.Began &&
+				!EventSystem.current.IsPointerOverGameObject(Input.GetTouch(0).fingerId);
 	}
 
 	bool IsInputEnd()

@@ -142,7 +142,7 @@ public class LevelProgress {
         if (mSpans.Count == 1) {
             if (mSpans[0].start == 0 && mSpans[0].end >= 2*Mathf.PI) {
 	            // Snaps the total so TotalFillPercentage reads exactly 1 despite float sums.
-	            mTotalFill = 2 * Mathf.PI;  // Avoid rounding errors
+	            mTotalFill = 2 * Mathf.PI;
                 if (OnComplete != null) {
                     OnComplete(ProfileState.CurrentLevel);
                 }

@@ -69,9 +69,9 @@ public class PagingScroll : MonoBehaviour, IBeginDragHandler, IDragHandler, IEnd
 
     private int GetPageIndexFromNormalizedPosition(float normalizedPosition)
     {
-        // Rounds to the nearest page: with 4 pages, position 0.3 gives (int)(2.4)+1 = 3, then 3/2
-        // = 1. The parameter is ignored and the position is read again.
-        int pageIndex = ((int)(GetNormalizedScrollPosition() * GetPageCount() * 2f) + 1) / 2;
+        // Rounds to the nearest page: with 4 pages, position 0.3 gives (int)(2.4)+1 = 3, then
+        // 3/2 = 1.
+        int pageIndex = ((int)(normalizedPosition * GetPageCount() * 2f) + 1) / 2;
         // Position 1.0 would round to page count, so the result is clamped to the last page.
         return Mathf.Min(pageIndex, GetPageCount() - 1);
     }
