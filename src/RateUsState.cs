@@ -6,19 +6,19 @@ public static class RateUsState {
 	/// <summary>
 	/// Not persisted, so each app launch may prompt once again.
 	/// </summary>
-	static bool mWasRateUsShownThisSession = false;
+	static bool smWasRateUsShownThisSession = false;
 
 	/// <summary>
 	/// Needs no earlier rating, no prompt yet this session, best level at least 6 and at least 180
 	/// seconds since start.
 	/// </summary>
 	public static bool IsEligibleForRateUs() {
-		return !WasRateGiven() && !mWasRateUsShownThisSession && 
+		return !WasRateGiven() && !smWasRateUsShownThisSession && 
 				ProfileState.BestLevel >= 6 && Time.realtimeSinceStartup >= 180f;
 	}
 
 	public static void MarkRateUsShownThisSession() {
-		mWasRateUsShownThisSession = true;
+		smWasRateUsShownThisSession = true;
 	}
 
 	public static void MarkRateGiven() {

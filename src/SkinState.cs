@@ -12,9 +12,9 @@ class SkinLockState {
 /// Unlocked skins are stored as names in JSON under one key; comparisons use the enum's name.
 /// </summary>
 public static class SkinState {
-	private static Skin mCurrentSkin;
-	private static List<string> mUnlockedSkins;
-	private static Skin? mPendingSkin;
+	private static Skin smCurrentSkin;
+	private static List<string> smUnlockedSkins;
+	private static Skin? smPendingSkin;
 
 	const string CURRENT_SKIN_KEY = "currentSkin";
 	const string UNLOCKED_SKINS_KEY = "unlockedSkins";
@@ -25,14 +25,14 @@ public static class SkinState {
 	public static event Action OnHasUnseenSkinsChanged;
 
 	static SkinState() {
-		mUnlockedSkins = new List<string>();
+		smUnlockedSkins = new List<string>();
 
 		try {
 			var currentSkin = PlayerPrefs.GetString(CURRENT_SKIN_KEY, "Default");
 			// An unknown stored name falls back to Default through the exception.
-			mCurrentSkin = SkinUtils.SkinFromSkinName(currentSkin);
+			smCurrentSkin = SkinUtils.SkinFromSkinName(currentSkin);
 		} catch (Exception) {
-			mCurrentSkin = Skin.Default;
+			smCurrentSkin = Skin.Default;
 		}
 
 		var state = PlayerPrefs.GetString(UNLOCKED_SKINS_KEY);
@@ -41,23 +41,23 @@ public static class SkinState {
 		if (state != null) {
 			var lockState = JsonUtility.FromJson<SkinLockState>(state);
 			if (lockState != null) {
-				mUnlockedSkins = new List<string>(lockState.unlockedSkins);
+				smUnlockedSkins = new List<string>(lockState.unlockedSkins);
 			} else {
-				mUnlockedSkins = new List<string> { "Default" };
+				smUnlockedSkins = new List<string> { "Default" };
 			}
 		}
 	}
 
 	public static Skin CurrentSkin {
 		get {
-			return mCurrentSkin;
+			return smCurrentSkin;
 		}
 		set {
-			if (mCurrentSkin == value) {
+			if (smCurrentSkin == value) {
 				return;
 			}
 			
-			mCurrentSkin = value;
+			smCurrentSkin = value;
 			PlayerPrefs.SetString(CURRENT_SKIN_KEY, value.ToString());
 			
 			if (OnCurrentSkinChanged != null) {
@@ -68,12 +68,12 @@ public static class SkinState {
 
 	public static Skin? PendingSkin {
 		get {
-			return mPendingSkin;
+			return smPendingSkin;
 		}
 	}
 
 	public static void ResetPendingSkin() {
-		mPendingSkin = null;
+		smPendingSkin = null;
 	}
 
 	public static bool HasUnseenSkins {
@@ -105,14 +105,14 @@ public static class SkinState {
 			return;
 		}
 
-		mUnlockedSkins.Add(skin.ToString());
+		smUnlockedSkins.Add(skin.ToString());
 		
-		var state = new SkinLockState { unlockedSkins = mUnlockedSkins.ToArray() };
+		var state = new SkinLockState { unlockedSkins = smUnlockedSkins.ToArray() };
 		var json = JsonUtility.ToJson(state);
 		PlayerPrefs.SetString(UNLOCKED_SKINS_KEY, json);
 
 		// Only the latest unlock is kept as pending; an earlier one not yet shown is replaced.
-		mPendingSkin = skin;
+		smPendingSkin = skin;
 
 		HasUnseenSkins = true;
 		
@@ -124,6 +124,6 @@ public static class SkinState {
 	}
 
 	public static bool IsSkinUnlocked(Skin skin) {
-		return mUnlockedSkins.Contains(skin.ToString());
+		return smUnlockedSkins.Contains(skin.ToString());
 	}
 }
